@@ -1,0 +1,7 @@
+using SwrveMiniJSON;
+using UnityEngine;
+
+public class AmazonWhispersyncCloudSave : CloudSaveBase
+{
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SectionDivider : MonoBehaviour
+{
+    public UILabel sectionName;
+
+    void Start()
+    {	}
+    void Update()
+    {}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DestroyableHammerIcon : MonoBehaviour {
+    public UIController uiController;
+
+    public void DestroyMe()
+    {
+        uiController.UpdateHammerLabel();
+        Destroy(gameObject);
+    }
+}
