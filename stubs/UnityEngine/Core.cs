@@ -57,7 +57,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool keepOnLoad;
+		internal bool keepOnLoad, asset;
 		bool active = true;
 		public int layer;
 		public string tag = "Untagged";
@@ -75,7 +75,8 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return active && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public void SetActive(bool value)
 		{

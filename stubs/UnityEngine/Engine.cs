@@ -48,6 +48,14 @@ namespace UnityEngine
 			scenes.Add(new Scene { index = index, name = name, build = build });
 		}
 		public static void RegisterResource(string path, Object obj) { resources[path] = obj; }
+
+		/// <summary>Makes an object a prefab: kept out of the world (no messages, not found, kept across loads); its copies are live.</summary>
+		public static GameObject Prefab(GameObject g)
+		{
+			g.ChangeHierarchy(() => g.asset = true);
+			g.keepOnLoad = true;
+			return g;
+		}
 		internal static Object FindResource(string path) { Object o; return resources.TryGetValue(path, out o) ? o : null; }
 
 		/// <summary>Loads a registered scene now (the host's first scene; the game's own loads wait for the frame's end).</summary>

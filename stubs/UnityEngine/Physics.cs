@@ -43,6 +43,7 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
+		public bool detectCollisions = true;
 		public bool isGrounded { get; private set; }
 
 		public override Bounds bounds

@@ -100,6 +100,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
+		public Vector2 mainTextureOffset;
 		public Color color = Color.white;
 		public Material() { }
 		public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }

@@ -1,0 +1,5 @@
+public enum ECloudLoad
+{
+	SyncSuccess,
+	SyncFailTimedOut
+}

@@ -1,0 +1,6 @@
+public enum ESocialNetworkType {
+	Facebook,
+	GameCenter,
+	GooglePlay,
+	AmazonGameCircle
+}
