@@ -30,6 +30,9 @@ namespace UnityEngine
 		/// <summary>Exceptions the game's code threw inside engine calls (the engine logs them and goes on).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
+		// the other stand-ins drop their state with the world
+		internal static event Action Resetting;
+
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToArray())
@@ -40,6 +43,7 @@ namespace UnityEngine
 			Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Physics.Reset(); Random.seed = 0;
 			Application.loadedLevel = 0; Application.loadedLevelName = ""; Application.platform = RuntimePlatform.LinuxPlayer;
 			Application.quitRequested = false; Screen.width = 640; Screen.height = 960;
+			if (Resetting != null) Resetting();
 		}
 
 		public static void RegisterScene(int index, string name, Action build)
