@@ -87,7 +87,7 @@ public class LoadScene : MonoBehaviour {
 	}
 	
 	//for convenience
-	public static void Load(int index, bool add, bool sync){
+	public static void Load(int index, bool add = true, bool sync = true){
 		GameObject g = new GameObject("SceneLoader",new System.Type[]{typeof(LoadScene)});//create a new game object and attach this script
 		LoadScene l = g.GetComponent<LoadScene>();
 		l.sceneIndex = index;

@@ -138,7 +138,7 @@ public class Generator : MonoBehaviour {
 		
 		float posIncrease = Time.deltaTime * belt.GetSpeed();
 		
-		for(int i = 0; i < pattern.usableCOs.Count; i++)
+		for(int i = 0; i < pattern.usableCOs.Length; i++)
 		{
 			ObjectPattern.ObjectInfo point = (ObjectPattern.ObjectInfo) pattern.usableCOs[i];
 			Vector3 point3D = new Vector3(flipX? point.patternPos.x * -1 : point.patternPos.x, 0, flipY? point.patternPos.y * -1: point.patternPos.y);

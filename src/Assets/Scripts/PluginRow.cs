@@ -1,5 +1,4 @@
 using UnityEngine;
-using NORVOLIOService;
 
 /* This class is for upgradable rows in the menu
  *   That need graphics updated, and disabled/enabled/unlocked status

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using NORVOLIOService;
 
 /* This class simply controls the UI for the
  * safe object, which can be found on the main menu..

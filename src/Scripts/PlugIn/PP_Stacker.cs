@@ -104,7 +104,7 @@ void Update()
                     continue;
                 }
 
-                if (child.GetComponent<ConveyorObject>().objectType != ConveyorObject.ObjectType.Trash)
+                if (child.GetComponent<ConveyorObject>().objectType != ConveyorObject.CO_Type.Trash)
                 {
                     continue;
                 }

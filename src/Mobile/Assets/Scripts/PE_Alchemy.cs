@@ -52,7 +52,7 @@ public class PE_Alchemy : MonoBehaviour {
             for(int i = 0; i < conveyorParts.Length; i++)
             {
                 ConveyorObject.CO_Type objType = conveyorParts[i].GetComponent<ConveyorObject>().objectType;
-                if(objType == ConveyorObject.CO_Type.Regular
+                if(objType == ConveyorObject.CO_Type.Base
 				   || objType == ConveyorObject.CO_Type.Trash)
                 {
                     float distance = Vector3.Distance(conveyorParts[i].position, transform.position);

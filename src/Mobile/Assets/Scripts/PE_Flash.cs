@@ -43,7 +43,7 @@ public class PE_Flash : MonoBehaviour {
 
             for(int i = 0; i < conveyorParts.Length; i++)
             {
-                if(conveyorParts[i].GetComponent<ConveyorObject>().objectType == ConveyorObject.CO_Type.Regular)
+                if(conveyorParts[i].GetComponent<ConveyorObject>().objectType == ConveyorObject.CO_Type.Base)
                 {
                     float distance = Vector3.Distance(conveyorParts[i].position, transform.position);
                     if(distance < currentRange)

@@ -1,0 +1,95 @@
+using UnityEngine;
+using System;
+
+// Counts what the player does, once for each time span of Mission.TimeOptions:
+// AddStat("MetalRecycle") counts GameMetalRecycle, DailyMetalRecycle, ... MissionMetalRecycle.
+public class StatTracking
+{
+    public enum WhenToClear
+    {
+        Game,
+        Daily,
+        Week,
+        Month,
+        Never,
+        Mission
+    }
+
+    // every stat counted so far, so that a time span can be cleared
+    private const string statKeysKey = "StatTrackingKeys";
+    private const string lastClearedKey = "StatTrackingLastCleared";
+
+    public static void AddStat(string key) {
+        AddStat(key, 1);
+    }
+
+    public static void AddStat(string key, int amount) {
+        RememberKey(key);
+        foreach (string span in Mission.TimeOptions) {
+            CloudAccess.SetInt(span + key, PlayerPrefs.GetInt(span + key) + amount);
+        }
+        if (SwrveMachine.singleton != null) {
+            SwrveMachine.singleton.BuildGameplayEvents(key);
+        }
+    }
+
+    public static void SetStat(string key, int value) {
+        SetStat(key, value, false);
+    }
+
+    public static void SetStat(string key, int value, bool onlyIfHigher) {
+        RememberKey(key);
+        foreach (string span in Mission.TimeOptions) {
+            if (!onlyIfHigher || value > PlayerPrefs.GetInt(span + key)) {
+                CloudAccess.SetInt(span + key, value);
+            }
+        }
+    }
+
+    // the key names its time span: GetStat("LifetimeAnyFill")
+    public static int GetStat(string key) {
+        return PlayerPrefs.GetInt(key);
+    }
+
+    public static void JustClearGameStats() {
+        ClearStats("Game");
+    }
+
+    public static void JustClearMissionStats() {
+        ClearStats("Mission");
+    }
+
+    // a round starts with the gameplay scene; days, weeks and months end with the calendar
+    public static void CheckToClearStats(int level) {
+        if (level == 2) {
+            ClearStats("Game");
+        }
+        DateTime lastCleared = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(lastClearedKey, "0")));
+        DateTime today = DateTime.Today;
+        if (lastCleared.Date != today) {
+            ClearStats("Daily");
+        }
+        if (lastCleared.Date.AddDays(-(int)lastCleared.DayOfWeek) != today.AddDays(-(int)today.DayOfWeek)) {
+            ClearStats("Week");
+        }
+        if (lastCleared.Month != today.Month || lastCleared.Year != today.Year) {
+            ClearStats("Month");
+        }
+        CloudAccess.SetString(lastClearedKey, today.ToBinary().ToString());
+    }
+
+    private static void ClearStats(string span) {
+        foreach (string key in PlayerPrefs.GetString(statKeysKey).Split(',')) {
+            if (key != string.Empty) {
+                CloudAccess.SetInt(span + key, 0);
+            }
+        }
+    }
+
+    private static void RememberKey(string key) {
+        string keys = PlayerPrefs.GetString(statKeysKey);
+        if (Array.IndexOf(keys.Split(','), key) < 0) {
+            CloudAccess.SetString(statKeysKey, keys == string.Empty ? key : keys + "," + key);
+        }
+    }
+}
