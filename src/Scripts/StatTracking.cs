@@ -69,13 +69,18 @@ public class StatTracking
         if (lastCleared.Date != today) {
             ClearStats("Daily");
         }
-        if (lastCleared.Date.AddDays(-(int)lastCleared.DayOfWeek) != today.AddDays(-(int)today.DayOfWeek)) {
+        if (WeekOf(lastCleared) != WeekOf(today)) {
             ClearStats("Week");
         }
         if (lastCleared.Month != today.Month || lastCleared.Year != today.Year) {
             ClearStats("Month");
         }
         CloudAccess.SetString(lastClearedKey, today.ToBinary().ToString());
+    }
+
+    // weeks start on Sunday; day 0 was a Monday
+    private static long WeekOf(DateTime day) {
+        return (day.Date.Ticks / TimeSpan.TicksPerDay + 1) / 7;
     }
 
     private static void ClearStats(string span) {

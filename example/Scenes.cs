@@ -1,0 +1,450 @@
+using System;
+using UnityEngine;
+using static Kit;
+
+// The game's scenes as the editor would have saved them, built from the game's own components:
+// 0 "Setup" (what lives across scenes, then loads the menu), 1 the menu, 2 the gameplay.
+public static class Scenes
+{
+	public const int Setup = 0, Menu = 1, Game = 2;
+	public static readonly string[] Materials = { "Paper", "Glass", "Plastic", "Metal" };
+
+	public static void Register()
+	{
+		EngineHost.RegisterScene(Setup, "Setup", BuildSetup);
+		EngineHost.RegisterScene(Menu, "MainMenu", BuildMenu);
+		EngineHost.RegisterScene(Game, "Game", BuildGame);
+	}
+
+	// ---------------- 0: what lives across scenes ----------------
+	public static void BuildSetup()
+	{
+		GameObject helper = Obj("Plugin Helper", null, typeof(SwrveComponent), typeof(SwrveMachine), typeof(SocialHelper));
+		helper.GetComponent<SocialHelper>().DefaultFriendProfilePicture = new Texture2D(1, 1);
+
+		Obj("CloudAccess", null, typeof(CloudAccess));
+		Obj("AchievementCollection", null, typeof(AchievementCollection)).GetComponent<AchievementCollection>().achievements = new System.Collections.Generic.List<AchievementInfo>();
+
+		BuildBeltItems();
+		BuildMissions();
+
+		DailyChallengeRewards rewards = Add<DailyChallengeRewards>("DailyChallengeRewards", null);
+		rewards.rewards = new DailyChallengeRewards.DailyChallengeReward[5];
+		for (int i = 0; i < 5; i++)
+			rewards.rewards[i] = new DailyChallengeRewards.DailyChallengeReward { rewardType = i == 4 ? DailyChallengeRewards.RewardType.safe : DailyChallengeRewards.RewardType.coin, rewardAmount = i == 4 ? 1 : 250 * (i + 1) };
+
+		GameObject menuCamera = Obj("Camera", null, typeof(Camera), typeof(AudioListener), typeof(Animator), typeof(MenuCameraMove));
+		menuCamera.GetComponent<Camera>().enabled = false;
+
+		LoadScene loader = Add<LoadScene>("SceneLoader", null);
+		loader.sceneIndex = Menu;
+		loader.additive = true;
+		loader.aSync = true;
+		loader.waitForCloud = true;
+	}
+
+	// each scene has its own, which the next scene's load stops
+	static void BuildParticlePlayer()
+	{
+		ParticlePlayer particles = Add<ParticlePlayer>("ParticlePlayer", null);
+		foreach (string name in particleNames)
+			Leaf(typeof(ParticleSystem), name, particles.transform).GetComponent<ParticleSystem>().playOnAwake = false;
+	}
+
+	static readonly string[] particleNames =
+	{
+		"SU Coin 4x4 Burst Multi", "SU Coin Stream", "CFXM3_Vortex_Air (Blue)", "CFXM_BrokenHeart", "CFXM_Confetti_Burst",
+		"CFXM_Explosion", "CFXM_GasLeak_Down", "CFXM_GasLeak_Left", "CFXM_GasLeak_Right", "CFXM_GasLeak_Up",
+		"CFXM_Icebomb_explode", "CFXM_Icecube_tap2break", "CFXM_Oil_spurt", "CFXM_Plugin_Alchemy", "CFXM_Plugin_Alch_item",
+		"CFXM_Plugin_FlashBund_item", "CFXM_Plugin_FlashBundler", "CFXM_Plugin_Levitator", "CFXM_Plugin_Lifesaver_activate",
+		"CFXM_Plugin_MuckConv_activate", "CFXM_Plugin_MuckConv_item", "CFXM_Plugin_Mysterioso_item",
+		"CFXM_Plugin_OilBgone_activate", "CFXM_Plugin_OilBgone_rising", "CFXM_Plugin_Timewarper",
+		"CFXM_Plugin_Trashstacker_idle", "CFXM_Plugin_Trashstacker_item", "CFXM_Plugin_TricklechargerR_idle",
+		"CFXM_Plugin_Tricklecharger_idle", "CFXM_Plugin_Xray_idle", "CFXM_Plugin_chargesignal", "CFXM_combo_break",
+		"RainbowParticles", "CFXM_HoldingItemBlack", "CFXM_HoldingItemBlue", "CFXM_HoldingItemGreen", "CFXM_HoldingItemRed",
+		"CFXM_HoldingItemYellow", "CFXM_Plugin_Lev_item", "CFXM_Plugin_Lifesaver_idle", "CFXM_Plugin_OilBgone_idle",
+		"CFXM_Plugin_charged", "CFXM_plugin_Safetybot_activated"
+	};
+
+	// one always-unlocked item of each material, and a rare one that a mission unlocks
+	static void BuildBeltItems()
+	{
+		BeltItemCollection collection = Add<BeltItemCollection>("BeltItemCollection", null);
+		collection.alwaysUnlocked = new BeltItem[4];
+		string[] names = { "Newspaper", "Bottle", "Jug", "Can" };
+		for (int i = 0; i < 4; i++)
+		{
+			BeltItem item = Add<BeltItem>(names[i], collection.transform);
+			item.itemName = names[i];
+			item.category = (BeltItem.Category)Enum.Parse(typeof(BeltItem.Category), Materials[i]);
+			item.pointValue = 100;
+			item.rarity = BeltItem.Rarity.VeryCommon;
+			collection.alwaysUnlocked[i] = item;
+		}
+		BeltItem rare = Add<BeltItem>("GoldenCan", collection.transform);
+		rare.itemName = "GoldenCan";
+		rare.category = BeltItem.Category.Metal;
+		rare.pointValue = 1000;
+		rare.rarity = BeltItem.Rarity.Rare;
+		rare.isRare = true;
+	}
+
+	static void BuildMissions()
+	{
+		MissionCollection missions = Add<MissionCollection>("MissionCollection", null);
+		Mission recycle = Add<Mission>("RecyclePaper", missions.transform);
+		recycle.categoryIndex = 0;			// Regular Trash
+		recycle.RegularTrashItemsIndex = 0;	// Paper
+		recycle.RegularTrashActionsIndex = 1;	// Recycle
+		recycle.timeOptionsIndex = 4;		// Lifetime
+		recycle.count = 10;
+		recycle.description = "MISSION_RECYCLE_10_PAPER";
+		recycle.multiplierIncreaseReward = 0.5f;
+		recycle.fastUnlockPrice = 5;
+		recycle.beltItemReward = GameObject.Find("GoldenCan").GetComponent<BeltItem>();
+		Mission fill = Add<Mission>("FillRebots", missions.transform);
+		fill.categoryIndex = 3;			// Rebots
+		fill.RebotItemsIndex = 4;		// Any
+		fill.RebotActionsIndex = 0;		// Fill
+		fill.timeOptionsIndex = 0;		// Game
+		fill.count = 2;
+		fill.description = "MISSION_FILL_2_REBOTS";
+		fill.multiplierIncreaseReward = 0.5f;
+		fill.fastUnlockPrice = 5;
+		missions.missionList = new[] { recycle, fill };
+	}
+
+	// ---------------- 1: the menu ----------------
+	public static void BuildMenu()
+	{
+		SceneRoots(Game, BuildMenuObjects);
+	}
+
+	static void BuildMenuObjects()
+	{
+		BuildParticlePlayer();
+		Obj("Evil_Genius", null, typeof(Animator));
+		Obj("EG_Controller", null, typeof(Animator));
+
+		GameObject panel = Obj("MainMenuPanel", null);
+		UIControls controls = panel.AddComponent<UIControls>();
+		StoreManager store = panel.AddComponent<StoreManager>();
+		controls.storeMan = store;
+
+		controls.scorePanel = Inactive(Obj("ScorePanel", panel.transform, typeof(ScoreUI)));
+		ScoreUI score = Fill(controls.scorePanel.GetComponent<ScoreUI>());
+		score.myStoreManager = store;
+		score.transitionSeconds = 1;
+		score.friendRowPrefab = Add<FriendRow>("FriendRow", score.transform);
+		EngineHost.Prefab(Fill(score.friendRowPrefab).gameObject);
+		store.scoreUI = score;
+
+		controls.safePanel = Inactive(Obj("SafePanel", panel.transform, typeof(SafeUI)));
+		Fill(controls.safePanel.GetComponent<SafeUI>());
+		controls.buyCashPanel = Inactive(Obj("BuyCashPanel", panel.transform, typeof(UIPanel))).GetComponent<UIPanel>();
+		controls.themesPanel = Inactive(Obj("ThemesPanel", panel.transform, typeof(UIPanel))).GetComponent<UIPanel>();
+		controls.paymentStatusPanel = Obj("PaymentStatus", panel.transform, typeof(PaymentStatusUI));
+		store.paymentStatusUI = Fill(controls.paymentStatusPanel.GetComponent<PaymentStatusUI>());
+		foreach (string slide in new[] { "cashButton", "mainMenuBottomButtons", "homeButton", "gloveButton", "multiplier", "leftItems", "rightItems" })
+			Obj(slide, panel.transform, typeof(UIButton), typeof(TweenPosition)).GetComponent<TweenPosition>().enabled = false;
+		controls.cashButton = GameObject.Find("cashButton");
+		controls.mainMenuBottomButtons = GameObject.Find("mainMenuBottomButtons").AddComponent<UIWidget>();
+		controls.homeButton = GameObject.Find("homeButton").GetComponent<UIButton>();
+		controls.gloveButton = GameObject.Find("gloveButton").GetComponent<UIButton>();
+		controls.multiplier = GameObject.Find("multiplier").AddComponent<UIWidget>();
+		controls.leftItems = GameObject.Find("leftItems").AddComponent<UIWidget>();
+		controls.rightItems = GameObject.Find("rightItems").AddComponent<UIWidget>();
+		Fill(controls);
+		foreach (GameObject hidden in new[] { controls.missionsPanel, controls.lavaBombPanel, controls.pluginsPanel, controls.storePanel, controls.friendsPanel, controls.dailyChallengePanel, controls.achievementsPanel, controls.settingsPanel, controls.inboxPanel, controls.creditsWindow })
+			hidden.SetActive(false);
+
+		store.pluginMan = BuildPluginShop(panel.transform, store);
+		store.themeMan = Add<ThemeManager>("ThemeManager", panel.transform);
+		store.themeMan.themeRows = new ThemeRow[0];
+		store.themeMan.storeMan = store;
+		store.rebotCapacityUpgradeDots = Upgrade("RobotCapacityLevel", panel.transform, 500, 1000, 2000);
+		store.rebotSpeedUpgradeDots = Upgrade("RobotSpeedLevel", panel.transform, 500, 1000, 2000);
+		Fill(store);
+
+		MenuTutorialManager tutorial = Add<MenuTutorialManager>("MenuTutorialManager", panel.transform);
+		tutorial.storeMan = store;
+		Fill(tutorial);
+		tutorial.tutorialBanner.SetActive(false);
+		tutorial.handManager = Fill(tutorial.tutorialBanner.AddComponent<TutorialHandManager>());
+		tutorial.handManager.pluginManager = store.pluginMan;
+		tutorial.buttonsDisabledRebotUpgrade = new UIButton[0];
+		tutorial.buttonsDisabledPurchaseActivePlugin = new UIButton[0];
+		tutorial.upgradeCapacityButton = store.rebotCapacityUpgradeDots.upgradeButton;
+		tutorial.upgradeSpeedButton = store.rebotSpeedUpgradeDots.upgradeButton;
+	}
+
+	static UpgradeDots Upgrade(string type, Transform parent, params int[] prices)
+	{
+		UpgradeDots dots = Add<UpgradeDots>(type + "Dots", parent);
+		dots.upgradeType = type;
+		dots.prices = prices;
+		dots.dots = new UISprite[3];
+		for (int i = 0; i < 3; i++) dots.dots[i] = Add<UISprite>("Dot" + i, dots.transform);
+		return Fill(dots);
+	}
+
+	public static readonly string[] ActivePlugins = { "Alchemy", "TWE", "Levitator", "FlashBundler" };
+
+	// the plugin shop's rows are made from the collection when it starts
+	static PluginManager BuildPluginShop(Transform parent, StoreManager store)
+	{
+		PluginManager shop = Add<PluginManager>("PluginManager", parent);
+		shop.storeMan = store;
+		shop.pluginCollection = Add<PluginCollection>("PluginCollection", shop.transform);
+		shop.pluginCollection.plugins = new Plugin[shop.pluginPrefixes.Length];
+		for (int i = 0; i < shop.pluginPrefixes.Length; i++)
+		{
+			Plugin plugin = shop.pluginCollection.plugins[i] = Add<Plugin>(shop.pluginPrefixes[i], shop.pluginCollection.transform);
+			plugin.myPluginType = Array.IndexOf(ActivePlugins, plugin.name) >= 0 ? Plugin.pluginType.Active : Plugin.pluginType.Passive;
+			plugin.coinPrice = 1000 + 500 * i;
+			plugin.pluginNameKey = plugin.name.ToUpper();
+			plugin.pluginDescriptionKey = plugin.name.ToUpper() + "_DESC";
+			plugin.pluginSheet = "Plugins";
+			plugin.spriteName = plugin.name;
+			plugin.upgradeType = plugin.name + "UpgradeLevel";
+			plugin.upgradePriceList = new[] { 1000, 2500, 5000 };
+		}
+		shop.greyOuts = new UISprite[shop.pluginPrefixes.Length / 3];
+		shop.activeRowPrefab = PluginRowPrefab("ActiveRow", shop.transform, PluginRow.pluginType.Active);
+		shop.passiveRowPrefab = PluginRowPrefab("PassiveRow", shop.transform, PluginRow.pluginType.Passive);
+		shop.sectionDividerPrefab = Fill(Add<SectionDivider>("SectionDivider", shop.transform));
+		EngineHost.Prefab(shop.sectionDividerPrefab.gameObject);
+		shop.sectionLockPrefab = Add<UISprite>("SectionLock", shop.transform);
+		EngineHost.Prefab(shop.sectionLockPrefab.gameObject);
+		Fill(shop);
+		shop.popOverReplaceDialog.gameObject.SetActive(false);
+		return shop;
+	}
+
+	static PluginRow PluginRowPrefab(string name, Transform parent, PluginRow.pluginType type)
+	{
+		PluginRow row = Add<PluginRow>(name, parent);
+		row.myPluginType = type;
+		if (type == PluginRow.pluginType.Active) row.upgradeDots = Upgrade("PluginUpgrade", row.transform);
+		Fill(row);
+		row.pluginNameLabel.gameObject.AddComponent<NGUILocalizeM2H>();
+		row.pluginDescriptionLabel.gameObject.AddComponent<NGUILocalizeM2H>();
+		row.activePurchaseHand.SetActive(false);
+		EngineHost.Prefab(row.gameObject);
+		return row;
+	}
+
+	// ---------------- 2: the gameplay ----------------
+	public static void BuildGame()
+	{
+		SceneRoots(Menu, BuildGameObjects);
+	}
+
+	static void BuildGameObjects()
+	{
+		BuildParticlePlayer();
+		GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(Score), typeof(Lives), typeof(GamePlayMilestone));
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 24, -2);
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Obj("GameTimeDebugText", cam.transform, typeof(GUIText));
+		Camera uiCam = Obj("UICamera", null, typeof(Camera)).GetComponent<Camera>();
+		uiCam.orthographic = true;
+		uiCam.transform.position = new Vector3(0, 0, -50);
+
+		Score score = Fill(cam.GetComponent<Score>());
+		GamePlayMilestone milestones = cam.GetComponent<GamePlayMilestone>();
+		milestones.recycleCountMilestones = new[] { 25, 50, 100, 200 };
+
+		GameObject hud = Obj("HUD Panel", null);
+		UIController ui = hud.AddComponent<UIController>();
+		ui.UICam = uiCam;
+		ui.myScore = score;
+		ui.recoveryPanel = Inactive(Obj("RecoveryPanel", hud.transform, typeof(UIWidget), typeof(Recovery))).GetComponent<UIWidget>();
+		ui.buyHammersPanel = Inactive(Obj("BuyHammersPanel", hud.transform, typeof(UIPanel))).GetComponent<UIPanel>();
+		ui.quitPanel = Inactive(Obj("QuitPanel", hud.transform, typeof(UIPanel))).GetComponent<UIPanel>();
+		ui.pausePanel = Inactive(Obj("PausePanel", hud.transform));
+		ui.paymentStatusUI = Fill(Add<PaymentStatusUI>("PaymentStatus", hud.transform));
+		Fill(ui);
+		Recovery recovery = Fill(ui.recoveryPanel.GetComponent<Recovery>());
+		recovery.hudController = ui;
+		recovery.secondsVisible = 5;
+		recovery.armRotationTween.duration = 0.5f;
+
+		BoostSelector boosts = Add<BoostSelector>("BoostSelector", hud.transform);
+		boosts.uiController = ui;
+		boosts.paymentStatusUI = ui.paymentStatusUI;
+		boosts.buyCoinsPanel = Inactive(Obj("BuyCoinsPanel", hud.transform, typeof(UIPanel))).GetComponent<UIPanel>();
+		Fill(boosts);
+
+		Obj("Score Label", hud.transform, typeof(UILabel));
+		HeartControl hearts = Add<HeartControl>("Hearts", hud.transform);
+		hearts.hearts = new UISprite[5];
+		for (int i = 0; i < 5; i++) hearts.hearts[i] = Add<UISprite>("Heart" + i, hearts.transform);
+		TutorialUI tutorial = Fill(Add<TutorialUI>("TutorialUI", hud.transform));
+		tutorial.tutorialPics = new GameObject[6];
+		for (int i = 0; i < 6; i++) tutorial.tutorialPics[i] = Inactive(Obj("TutorialPic" + i, tutorial.transform));
+		tutorial.banner.SetActive(false);
+		Fill(Add<MissionCompletePopup>("Mission Objective PopUp", hud.transform)).gameObject.AddComponent<TweenPosition>().enabled = false;
+		FloatingTextSpawner spawner = Add<FloatingTextSpawner>("FloatingTextSpawner", hud.transform);
+		spawner.ftPrefab = FloatingTextPrefab(spawner.transform);
+
+		// the belt: items ride along -z on its top (y = 0.5) and fall off its end onto the floor
+		GameObject belt = Obj("ConveyorBelt", null, typeof(ConveyorBelt));
+		BoxCollider beltBox = Box(belt, new Vector3(4, 0.5f, 24), "Default");
+		beltBox.center = new Vector3(0, 0.25f, 0);
+		ConveyorBelt conveyor = belt.GetComponent<ConveyorBelt>();
+		conveyor.gameTime = 120;
+		conveyor.fastestSpeed = 4;
+		conveyor.speedCurves = new[] { new ConveyorBelt.SpeedCurve { curve = Line(0.3f, 1f) } };
+		Obj("BeltTexture", belt.transform, typeof(MeshRenderer), typeof(UVscroll));
+		GameObject floor = Obj("Floor", null, typeof(TriggerDestroy));
+		Box(floor, new Vector3(60, 1, 60), "Default").isTrigger = true;
+		floor.transform.position = new Vector3(0, -4, 0);
+		foreach (float x in new[] { -9f, 9f })
+		{
+			GameObject wall = Obj("wall", null);
+			Box(wall, new Vector3(1, 6, 60), "Default");
+			wall.transform.position = new Vector3(x, 0, 0);
+		}
+
+		// the player's finger moves grabbed items on this plane
+		GameObject grabPlane = Obj("GrabPlane", null, typeof(GrabbedObjects));
+		Box(grabPlane, new Vector3(40, 0.1f, 40), "GrabPlane").transform.position = new Vector3(0, 2, 0);
+		Combo combo = Add<Combo>("Combo", null);
+		combo.UIcam = uiCam;
+		combo.FloatingText = FloatingTextPrefab(combo.transform).gameObject;
+		combo.comboMultiplierCurve = Line(0, 1);
+		combo.numRecycleToIncreaseMultCurve = Line(10, 20);
+		combo.comboMultiplierMax = 3;
+		combo.comboMultiplierMaxItems = 8;
+		Fill(combo, "currentGrabParticles");
+		EngineHost.Prefab(combo.destroyParticles.gameObject);
+		GrabbedObjects grabbed = grabPlane.GetComponent<GrabbedObjects>();
+		grabbed.combo = combo;
+		grabbed.itemMask = 1 << LayerMask.NameToLayer("Items");
+		grabbed.grabPlaneMask = 1 << LayerMask.NameToLayer("GrabPlane");
+		grabbed.grabbedItemMask = 1 << LayerMask.NameToLayer("GrabbedItems");
+		grabbed.tutUI = tutorial;
+		InputController input = Add<InputController>("InputController", null);
+		input.touchableLayers = new[] { new InputController.TouchableLayer { layer = "Bins" }, new InputController.TouchableLayer { layer = "GrabPlane" } };
+
+		// four rebots beside the end of the belt, one for each material
+		Lives lives = cam.GetComponent<Lives>();
+		lives.cb = conveyor;
+		lives.heartControl = hearts;
+		lives.junkControls = new JunkControl[4];
+		conveyor.bins = new BinSuction[4];
+		Vector3[] spots = { new Vector3(-5, 0, -8), new Vector3(5, 0, -8), new Vector3(-5, 0, -2), new Vector3(5, 0, -2) };
+		for (int i = 0; i < 4; i++)
+		{
+			Rebot rebot = BuildRebot(Materials[i], spots[i], combo);
+			lives.junkControls[i] = rebot.junkControl;
+			conveyor.bins[i] = rebot.binSuction;
+		}
+
+		// the generator drops patterns of items at the far end of the belt
+		Generator generator = Add<Generator>("Generator", null);
+		generator.transform.position = new Vector3(0, 1, 10);
+		generator.belt = conveyor;
+		generator.tutUI = tutorial;
+		generator.itemCount = 4;
+		generator.gloveBombCountLabel = ui.gloveCountLabel;
+		generator.items = new GameObject[4];
+		generator.stackedItems = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			generator.items[i] = ItemPrefab(Materials[i], 1, combo, generator.transform.parent);
+			generator.stackedItems[i] = ItemPrefab(Materials[i], 3, combo, generator.transform.parent);
+		}
+		generator.patternCollection = Patterns("PatternCollection", ObjectPattern.PatternDifficulty.Easy);
+		generator.tutorialPatternCollection = Patterns("TutorialPatternCollection", ObjectPattern.PatternDifficulty.VeryEasy);
+
+	}
+
+	static FloatingText FloatingTextPrefab(Transform parent)
+	{
+		FloatingText text = Add<FloatingText>("FloatingText", parent);
+		text.gameObject.AddComponent<TextMesh>();
+		EngineHost.Prefab(text.gameObject);
+		return text;
+	}
+
+	static Rebot BuildRebot(string material, Vector3 spot, Combo combo)
+	{
+		GameObject body = Obj("Rebot" + material, null, typeof(Rebot), typeof(Animator));
+		body.tag = material;
+		body.transform.position = spot;
+		Rebot rebot = body.GetComponent<Rebot>();
+		rebot.combo = combo;
+		rebot.animator = body.GetComponent<Animator>();
+		rebot.animator.defaultState = "Base Layer.Idle_01";
+		GameObject bin = Obj("Bin", body.transform);
+		Box(bin, new Vector3(3, 2, 3), "Bins").center = new Vector3(0, 1, 0);
+		rebot.binSuction = Add<BinSuction>("Suction", body.transform);
+		rebot.binSuction.energyBar = Add<ProgressBar>("EnergyBar", body.transform);
+		rebot.activeBinParticles = (ParticleSystem)Leaf(typeof(ParticleSystem), "ActiveBinParticles", body.transform);
+
+		JunkControl junk = Add<JunkControl>("JunkControl", body.transform);
+		junk.tag = material;
+		junk.bs = rebot.binSuction;
+		junk.RebotAnim = rebot.animator;
+		junk.generatedCollider = bin;
+		junk.upgrades = new JunkControl.RebotLevelInfo[4];
+		for (int level = 0; level < 4; level++)
+			junk.upgrades[level] = new JunkControl.RebotLevelInfo
+			{
+				capacity = 10 + 5 * level,
+				leaveSpeed = 3 - 0.5f * level,
+				body = Inactive(Obj("Body" + level, body.transform)),
+				wheel = Inactive(Obj("Wheel" + level, body.transform))
+			};
+		junk.myBotScreenUI = Fill(Add<BotScreenUI>("BotScreen", body.transform));
+		junk.myBotScreenUI.rainbowPanel.gameObject.SetActive(false);
+		junk.awayTimerGroup = Inactive(Obj("AwayTimer", body.transform, typeof(TweenScale)));
+		junk.awayTimerGroup.GetComponent<TweenScale>().enabled = false;
+		junk.awayTimerSprite = Add<UISprite>("AwayTimerSprite", junk.awayTimerGroup.transform);
+		rebot.junkControl = junk;
+		return rebot;
+	}
+
+	// an item as the generator copies it: it rides the belt, can be grabbed, and knows its rebot
+	static GameObject ItemPrefab(string material, int stack, Combo combo, Transform parent)
+	{
+		GameObject item = Obj("Item" + material + (stack > 1 ? "Stack" : ""), parent, typeof(CharacterController), typeof(ConveyorObject));
+		item.tag = material;
+		item.layer = LayerMask.NameToLayer("Items");
+		CharacterController cc = item.GetComponent<CharacterController>();
+		cc.radius = 0.3f;
+		cc.height = 0.6f;
+		ConveyorObject co = item.GetComponent<ConveyorObject>();
+		co.objectType = stack > 1 ? ConveyorObject.CO_Type.Stacked : ConveyorObject.CO_Type.Base;
+		co.pointMultiplier = stack;
+		Rebot rebot = GameObject.Find("Rebot" + material).GetComponent<Rebot>();
+		co.junkControl = rebot.junkControl;
+		co.bin = rebot.binSuction;
+		co.UIcam = combo.UIcam;
+		co.FloatingText = combo.FloatingText;
+		co.destroyParticles = combo.destroyParticles;
+		co.ModelList = new[] { EngineHost.Prefab(Obj("Model" + material, null, typeof(MeshRenderer))) };
+		return EngineHost.Prefab(item);
+	}
+
+	// rows of items across the belt, each row of one slot's type
+	static GameObject Patterns(string name, ObjectPattern.PatternDifficulty difficulty)
+	{
+		GameObject collection = Obj(name, null, typeof(Escalation));
+		Escalation escalation = collection.GetComponent<Escalation>();
+		escalation.escalations = new[] { new Escalation.EscalationSegments { time = 1000, difficulties = new[] { difficulty } } };
+		for (int p = 0; p < 2; p++)
+		{
+			ObjectPattern pattern = Add<ObjectPattern>("Pattern" + p, collection.transform);
+			pattern.difficulty = difficulty;
+			pattern.GetComponent<BoxCollider>().size = new Vector3(2, 0, 6);
+			pattern.usableCOs = new ObjectPattern.ObjectInfo[3];
+			for (int i = 0; i < 3; i++)
+				pattern.usableCOs[i] = new ObjectPattern.ObjectInfo { typeSlot = (i + p) % 2, patternPos = new Vector2(-0.6f + 0.6f * i, -0.6f + 0.6f * i) };
+		}
+		return collection;
+	}
+}
