@@ -335,7 +335,7 @@ public static class Scenes
 		lives.heartControl = hearts;
 		lives.junkControls = new JunkControl[4];
 		conveyor.bins = new BinSuction[4];
-		Vector3[] spots = { new Vector3(-5, 0, -8), new Vector3(5, 0, -8), new Vector3(-5, 0, -2), new Vector3(5, 0, -2) };
+		Vector3[] spots = { new Vector3(-3.5f, 0, -8), new Vector3(3.5f, 0, -8), new Vector3(-3.5f, 0, -2), new Vector3(3.5f, 0, -2) };
 		for (int i = 0; i < 4; i++)
 		{
 			Rebot rebot = BuildRebot(Materials[i], spots[i], combo);

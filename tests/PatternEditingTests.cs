@@ -10,7 +10,7 @@ public class PatternEditingTests : World
 		ObjectPattern pattern = new GameObject("Pattern", typeof(ObjectPattern)).GetComponent<ObjectPattern>();
 		BoxCollider box = pattern.GetComponent<BoxCollider>();
 		box.size = new Vector3(5, 3, 40);
-		Frames(1);
+		Play.Frames(1);
 		Assert.Equal(new Vector3(2, 0, 32), box.size);
 
 		// the box is 16 times its base length, so positions along it are kept at 1/16

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -8,24 +10,67 @@ using Xunit;
 // Every test starts from a fresh world: the stand-in engine's and the game's static state as at start-up.
 public abstract class World
 {
-	static readonly Type[] gameTypes = typeof(ConveyorBelt).Assembly.GetTypes();
+	// the game's static fields as at start-up, taken before any test runs
+	static readonly Dictionary<FieldInfo, object> startUp = new Dictionary<FieldInfo, object>();
+
+	static World()
+	{
+		foreach (Type t in typeof(ConveyorBelt).Assembly.GetTypes())
+			if (!t.IsGenericTypeDefinition)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						startUp[f] = Fresh(f.GetValue(null));
+	}
+
+	// collections are copied, so that no test sees what another one put in them
+	static object Fresh(object value)
+	{
+		if (value is Array) return ((Array)value).Clone();
+		if (value is IDictionary)
+		{
+			IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+			foreach (DictionaryEntry e in (IDictionary)value) copy.Add(e.Key, e.Value);
+			return copy;
+		}
+		if (value is IList)
+		{
+			IList copy = (IList)Activator.CreateInstance(value.GetType());
+			foreach (object o in (IList)value) copy.Add(o);
+			return copy;
+		}
+		return value;
+	}
 
 	protected World()
 	{
 		EngineHost.Reset();
-		foreach (Type t in gameTypes)
-		{
-			if (t.IsGenericTypeDefinition) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsLiteral && !f.IsInitOnly)
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-		}
+		foreach (KeyValuePair<FieldInfo, object> f in startUp)
+			f.Key.SetValue(null, Fresh(f.Value));
 	}
 
-	protected static void Frames(int count, float dt = 1f / 30f)
+	// a player who has played the tutorial, in a round that has begun
+	protected static void InGame()
 	{
-		for (int i = 0; i < count; i++)
-			EngineHost.Step(dt);
+		PlayerPrefs.SetInt("CompletedTutorial", 1);
+		Play.ToGame();
+	}
+
+	protected static ConveyorObject[] Items()
+	{
+		return UnityEngine.Object.FindObjectOfType<Generator>().GetComponentsInChildren<ConveyorObject>();
+	}
+
+	// the first item on the belt, once the generator has made one that is well on its way
+	protected static ConveyorObject NextItem(string material = null)
+	{
+		ConveyorObject found = null;
+		Play.Until(() => (found = System.Array.Find(Items(), i => i.transform.position.z < 8 && i.transform.position.y < 1.5f
+			&& (material == null || i.CompareTag(material)))) != null, 30);
+		return found;
+	}
+
+	protected static Vector3 Above(string rebot)
+	{
+		return GameObject.Find("Rebot" + rebot).transform.position + Vector3.up;
 	}
 }
