@@ -247,6 +247,7 @@ public static class Scenes
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 24, -2);
 		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		cam.GetComponent<Camera>().nearClipPlane = 10;
 		Obj("GameTimeDebugText", cam.transform, typeof(GUIText));
 		Camera uiCam = Obj("UICamera", null, typeof(Camera)).GetComponent<Camera>();
 		uiCam.orthographic = true;
@@ -327,7 +328,11 @@ public static class Scenes
 		grabbed.grabbedItemMask = 1 << LayerMask.NameToLayer("GrabbedItems");
 		grabbed.tutUI = tutorial;
 		InputController input = Add<InputController>("InputController", null);
-		input.touchableLayers = new[] { new InputController.TouchableLayer { layer = "Bins" }, new InputController.TouchableLayer { layer = "GrabPlane" } };
+		input.touchableLayers = new[] { new InputController.TouchableLayer { layer = "Oil" }, new InputController.TouchableLayer { layer = "Ice" },
+			new InputController.TouchableLayer { layer = "Bins" }, new InputController.TouchableLayer { layer = "GrabPlane" } };
+		ActivateDoubleTapAbility glove = grabPlane.AddComponent<ActivateDoubleTapAbility>();
+		glove.UIcam = uiCam;
+		glove.uiController = ui;
 
 		// four rebots beside the end of the belt, one for each material
 		Lives lives = cam.GetComponent<Lives>();
@@ -350,16 +355,133 @@ public static class Scenes
 		generator.tutUI = tutorial;
 		generator.itemCount = 4;
 		generator.gloveBombCountLabel = ui.gloveCountLabel;
-		generator.items = new GameObject[4];
+		generator.items = new GameObject[11];
 		generator.stackedItems = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
 			generator.items[i] = ItemPrefab(Materials[i], 1, combo, generator.transform.parent);
 			generator.stackedItems[i] = ItemPrefab(Materials[i], 3, combo, generator.transform.parent);
 		}
+		glove.generator = generator;
+		BuildSpecialItems(generator, combo, ui, lives, conveyor, tutorial);
 		generator.patternCollection = Patterns("PatternCollection", ObjectPattern.PatternDifficulty.Easy);
+		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Coins, 9, 9, 9);
+		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Rare, 8);
 		generator.tutorialPatternCollection = Patterns("TutorialPatternCollection", ObjectPattern.PatternDifficulty.VeryEasy);
 
+	}
+
+	// the items a pattern places in slots 6 to 10: 6 a mystery box, 7 a safe, 8 a rare item, 9 a coin;
+	// a mystery box may turn into a daily-challenge battery
+	static void BuildSpecialItems(Generator generator, Combo combo, UIController ui, Lives lives, ConveyorBelt belt, TutorialUI tutorial)
+	{
+		GameObject battery = Pickup(ItemPrefab("DailyChallenge", 1, combo, null), "NumDailyChallengeBatteries");
+		GameObject box = ItemPrefab("MysteryBox", 1, combo, null);
+		MysteryBox mystery = box.AddComponent<MysteryBox>();
+		mystery.UIcam = mystery.hudCam = ui.UICam;
+		mystery.uiController = ui;
+		mystery.dailyChallengeObject = battery;
+		mystery.iconPosTransform = Obj("IconPos", box.transform).transform;
+		mystery.transparentMaterial = new Material();
+		Obj("RevealText", box.transform, typeof(TextMesh));
+		ui.baseMBRevealIcon.gameObject.SetActive(false);
+		mystery.effects = MysteryEffects(generator, combo, ui, lives, belt, tutorial);
+		generator.items[6] = box;
+		generator.items[7] = Pickup(ItemPrefab("Safe", 1, combo, null), "NumSafes");
+		generator.items[8] = ItemPrefab("Rare", 1, combo, null);
+		RareHelper rare = generator.items[8].AddComponent<RareHelper>();
+		rare.assignableBins = new RareHelper.BinAssignment[4];
+		for (int i = 0; i < 4; i++)
+		{
+			Rebot rebot = GameObject.Find("Rebot" + Materials[i]).GetComponent<Rebot>();
+			rare.assignableBins[i] = new RareHelper.BinAssignment { tagName = Materials[i], jc = rebot.junkControl, bs = rebot.binSuction };
+		}
+		generator.items[9] = Pickup(ItemPrefab("Coin", 1, combo, null), "NumCoins");
+		generator.items[10] = battery;
+
+		DailyChallengeProgressPopup progress = Add<DailyChallengeProgressPopup>("DailyChallengeProgressPopup", ui.transform);
+		progress.dailyChallengeBadges = new DCBadge[5];
+		for (int i = 0; i < 5; i++) progress.dailyChallengeBadges[i] = Fill(Add<DCBadge>("Badge" + i, progress.transform));
+		TweenPosition flyIn = progress.gameObject.AddComponent<TweenPosition>();
+		flyIn.enabled = false;
+		flyIn.eventReceiver = progress.gameObject;
+		flyIn.callWhenFinished = "moveFinished";
+		Fill(Add<DailyChallengePopup>("DailyChallengePopup", ui.transform)).gameObject.AddComponent<TweenPosition>().enabled = false;
+	}
+
+	static GameObject Pickup(GameObject item, string prefKey)
+	{
+		item.AddComponent<Pickup>().PP_name = prefKey;
+		return item;
+	}
+
+	// what a mystery box can hold, each an object of the scene that the box tells to Activate
+	static MysteryBox.MysteryEffect[] MysteryEffects(Generator generator, Combo combo, UIController ui, Lives lives, ConveyorBelt belt, TutorialUI tutorial)
+	{
+		GameObject effects = Obj("MysteryBoxEffects", null);
+		MB_Coins coins = Add<MB_Coins>("CoinRun", effects.transform);
+		coins.gen = generator;
+		coins.cb = belt;
+		coins.UIcam = ui.UICam;
+		coins.FloatingText = combo.FloatingText;
+		coins.destroyParticles = combo.destroyParticles;
+		coins.timeUpgradeLevels = new[] { 6f, 8f, 10f };
+		coins.beltSpeed = 0.5f;
+		MB_DoubleMulti doubler = Add<MB_DoubleMulti>("DoubleMultiplier", effects.transform);
+		doubler.UIcam = ui.UICam;
+		doubler.uiController = ui;
+		doubler.score = ui.myScore;
+		doubler.FloatingText = combo.FloatingText;
+		doubler.timeUpgradeLevels = new[] { 10f, 15f, 20f };
+		doubler.doubleMultIcon = Add<UISprite>("DoubleMultIcon", ui.transform);
+		doubler.doubleMultIcon.gameObject.AddComponent<DestroyableSprite>();
+		doubler.doubleMultIcon.gameObject.SetActive(false);
+		MB_Pickup gloves = PickupEffect("GloveBomb", "NumGloveBombs", effects.transform, ui);
+		MB_Pickup hammers = PickupEffect("GoldenHammer", "NumHammers", effects.transform, ui);
+		MB_Heart heart = Add<MB_Heart>("Heart", effects.transform);
+		heart.UIcam = ui.UICam;
+		heart.hudController = ui;
+		heart.lives = lives;
+		MB_Ice ice = Add<MB_Ice>("Ice", effects.transform);
+		ice.gen = generator;
+		ice.cb = belt;
+		ice.tutUI = tutorial;
+		ice.destroyParticles = combo.destroyParticles;
+		ice.tank = EngineHost.Prefab(Obj("IceTank", null));
+		ice.ice = EngineHost.Prefab(Obj("IceCube", null, typeof(Ice)));
+		Box(ice.ice, new Vector3(0.8f, 0.8f, 0.8f), "Ice");
+		MB_OilSpill oil = Add<MB_OilSpill>("OilSpill", effects.transform);
+		oil.tutUI = tutorial;
+		oil.Oil = Obj("Oil", null, typeof(MeshRenderer), typeof(Oil), typeof(Fade));
+		Box(oil.Oil, new Vector3(30, 0.01f, 40), "Oil").enabled = false;
+		Texture2D oilTexture = new Texture2D(64, 64);
+		Color[] black = new Color[64 * 64];
+		for (int i = 0; i < black.Length; i++) black[i] = Color.black;
+		oilTexture.SetPixels(black);
+		oil.Oil.GetComponent<MeshRenderer>().material = new Material { mainTexture = oilTexture, color = Color.clear };
+		MB_BonusPoints bonus = Add<MB_BonusPoints>("BonusPoints", effects.transform);
+		bonus.UIcam = ui.UICam;
+		bonus.FloatingText = combo.FloatingText;
+
+		MonoBehaviour[] all = { coins, doubler, gloves, hammers, heart, ice, oil, bonus };
+		int[] weights = { 200, 100, 100, 50, 100, 200, 200, 100 };
+		MysteryBox.MysteryEffect[] list = new MysteryBox.MysteryEffect[all.Length];
+		for (int i = 0; i < all.Length; i++) list[i] = new MysteryBox.MysteryEffect { effect = all[i].gameObject, weight = weights[i] };
+		return list;
+	}
+
+	static MB_Pickup PickupEffect(string name, string prefKey, Transform parent, UIController ui)
+	{
+		MB_Pickup pickup = Add<MB_Pickup>(name, parent);
+		pickup.ItemRef = prefKey;
+		pickup.uiController = ui;
+		pickup.gloveBombCountLabel = ui.gloveCountLabel;
+		pickup.hammerCountLabel = ui.hammerCountLabel;
+		pickup.gloveBombSprite = Add<UISprite>("GloveIcon", ui.transform);
+		pickup.gloveBombSprite.gameObject.AddComponent<DestroyableGloveIcon>().uiController = ui;
+		pickup.hammerSprite = Add<UISprite>("HammerIcon", ui.transform);
+		pickup.hammerSprite.gameObject.AddComponent<DestroyableHammerIcon>().uiController = ui;
+		return pickup;
 	}
 
 	static FloatingText FloatingTextPrefab(Transform parent)
@@ -420,14 +542,28 @@ public static class Scenes
 		ConveyorObject co = item.GetComponent<ConveyorObject>();
 		co.objectType = stack > 1 ? ConveyorObject.CO_Type.Stacked : ConveyorObject.CO_Type.Base;
 		co.pointMultiplier = stack;
-		Rebot rebot = GameObject.Find("Rebot" + material).GetComponent<Rebot>();
-		co.junkControl = rebot.junkControl;
-		co.bin = rebot.binSuction;
+		GameObject rebot = GameObject.Find("Rebot" + material);
+		if (rebot != null)
+		{
+			co.junkControl = rebot.GetComponent<Rebot>().junkControl;
+			co.bin = rebot.GetComponent<Rebot>().binSuction;
+		}
 		co.UIcam = combo.UIcam;
 		co.FloatingText = combo.FloatingText;
 		co.destroyParticles = combo.destroyParticles;
 		co.ModelList = new[] { EngineHost.Prefab(Obj("Model" + material, null, typeof(MeshRenderer))) };
 		return EngineHost.Prefab(item);
+	}
+
+	// coins for a coin run, a rare item when one must come
+	static void SpecialPattern(GameObject collection, ObjectPattern.PatternDifficulty difficulty, params int[] slots)
+	{
+		ObjectPattern pattern = Add<ObjectPattern>(difficulty + "Pattern", collection.transform);
+		pattern.difficulty = difficulty;
+		pattern.GetComponent<BoxCollider>().size = new Vector3(2, 0, 4);
+		pattern.usableCOs = new ObjectPattern.ObjectInfo[slots.Length];
+		for (int i = 0; i < slots.Length; i++)
+			pattern.usableCOs[i] = new ObjectPattern.ObjectInfo { typeSlot = slots[i], patternPos = new Vector2(-0.5f + 0.5f * i, -0.5f + 0.5f * i) };
 	}
 
 	// rows of items across the belt, each row of one slot's type

@@ -69,6 +69,24 @@ public abstract class World
 		return found;
 	}
 
+	// an item of the generator's slot put on the belt, as the generator does
+	protected static GameObject Spawn(int slot, float z = 4)
+	{
+		Generator generator = UnityEngine.Object.FindObjectOfType<Generator>();
+		GameObject item = (GameObject)UnityEngine.Object.Instantiate(generator.items[slot], new Vector3(0, 1.01f, z), Quaternion.identity);
+		item.transform.parent = generator.transform;
+		Play.Frames(1);
+		return item;
+	}
+
+	// only one kind of mystery box content, and no empty boxes
+	protected static void BoxesHold(string effect)
+	{
+		MysteryBox box = UnityEngine.Object.FindObjectOfType<Generator>().items[6].GetComponent<MysteryBox>();
+		box.emptyRatio = 0;
+		foreach (MysteryBox.MysteryEffect e in box.effects) e.weight = e.effect.name == effect ? 100 : 0;
+	}
+
 	protected static Vector3 Above(string rebot)
 	{
 		return GameObject.Find("Rebot" + rebot).transform.position + Vector3.up;
