@@ -23,6 +23,7 @@ public static class Scenes
 		helper.GetComponent<SocialHelper>().DefaultFriendProfilePicture = new Texture2D(1, 1);
 
 		Obj("CloudAccess", null, typeof(CloudAccess));
+		Obj("NativeHelper", null, typeof(NativeHelper));
 		Obj("AchievementCollection", null, typeof(AchievementCollection)).GetComponent<AchievementCollection>().achievements = new System.Collections.Generic.List<AchievementInfo>();
 
 		BuildBeltItems();
@@ -159,9 +160,15 @@ public static class Scenes
 			hidden.SetActive(false);
 
 		store.pluginMan = BuildPluginShop(panel.transform, store);
-		store.themeMan = Add<ThemeManager>("ThemeManager", panel.transform);
-		store.themeMan.themeRows = new ThemeRow[0];
+		store.themeMan = Add<ThemeManager>("ThemeManager", controls.themesPanel.transform);
 		store.themeMan.storeMan = store;
+		store.themeMan.themeRows = new[] { Theme("Classic", 0, store.themeMan), Theme("Space", 2000, store.themeMan) };
+		foreach (string side in new[] { "left", "right" })
+		{
+			ActivePluginButton slot = Add<ActivePluginButton>(side + "PluginSlot", store.pluginMan.transform);
+			slot.LeftOrRight = side;
+			slot.myPluginManager = store.pluginMan;
+		}
 		store.rebotCapacityUpgradeDots = Upgrade("RobotCapacityLevel", panel.transform, 500, 1000, 2000);
 		store.rebotSpeedUpgradeDots = Upgrade("RobotSpeedLevel", panel.transform, 500, 1000, 2000);
 		Fill(store);
@@ -176,6 +183,18 @@ public static class Scenes
 		tutorial.buttonsDisabledPurchaseActivePlugin = new UIButton[0];
 		tutorial.upgradeCapacityButton = store.rebotCapacityUpgradeDots.upgradeButton;
 		tutorial.upgradeSpeedButton = store.rebotSpeedUpgradeDots.upgradeButton;
+	}
+
+	static ThemeRow Theme(string name, int price, ThemeManager themes)
+	{
+		ThemeRow row = Add<ThemeRow>(name + "Theme", themes.transform);
+		row.achievementName = name;
+		row.coinPrice = price;
+		row.isFree = price == 0;
+		row.themeMan = themes;
+		row.myButton = Obj("Button", row.transform, typeof(UIButton), typeof(UIWidget)).GetComponent<UIButton>();
+		row.myButton.gameObject.AddComponent<BoxCollider>();
+		return Fill(row);
 	}
 
 	static UpgradeDots Upgrade(string type, Transform parent, params int[] prices)
