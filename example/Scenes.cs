@@ -80,6 +80,7 @@ public static class Scenes
 			item.category = (BeltItem.Category)Enum.Parse(typeof(BeltItem.Category), Materials[i]);
 			item.pointValue = 100;
 			item.rarity = BeltItem.Rarity.VeryCommon;
+			item.missionsMenuResource = "Models/" + names[i];
 			collection.alwaysUnlocked[i] = item;
 		}
 		BeltItem rare = Add<BeltItem>("GoldenCan", collection.transform);
@@ -88,6 +89,7 @@ public static class Scenes
 		rare.pointValue = 1000;
 		rare.rarity = BeltItem.Rarity.Rare;
 		rare.isRare = true;
+		rare.missionsMenuResource = "Models/GoldenCan";
 	}
 
 	static void BuildMissions()
@@ -348,7 +350,8 @@ public static class Scenes
 		grabbed.tutUI = tutorial;
 		InputController input = Add<InputController>("InputController", null);
 		input.touchableLayers = new[] { new InputController.TouchableLayer { layer = "Oil" }, new InputController.TouchableLayer { layer = "Ice" },
-			new InputController.TouchableLayer { layer = "Bins" }, new InputController.TouchableLayer { layer = "GrabPlane" } };
+			new InputController.TouchableLayer { layer = "PluginControl" }, new InputController.TouchableLayer { layer = "Bins" },
+			new InputController.TouchableLayer { layer = "GrabPlane" } };
 		ActivateDoubleTapAbility glove = grabPlane.AddComponent<ActivateDoubleTapAbility>();
 		glove.UIcam = uiCam;
 		glove.uiController = ui;
@@ -383,6 +386,29 @@ public static class Scenes
 		}
 		glove.generator = generator;
 		BuildSpecialItems(generator, combo, ui, lives, conveyor, tutorial);
+		generator.items[4] = generator.items[5] = ItemPrefab("Trash", 1, combo, null);
+		generator.items[4].GetComponent<ConveyorObject>().objectType = ConveyorObject.CO_Type.Trash;
+		Array.Resize(ref generator.stackedItems, 5);
+		generator.stackedItems[4] = ItemPrefab("Trash", 3, combo, null);
+		SelectPlugin left = BuildPluginSide("Left", -3.5f, generator, conveyor, combo, grabPlane, ui.leftChargeBarTween);
+		SelectPlugin right = BuildPluginSide("Right", 3.5f, generator, conveyor, combo, grabPlane, ui.rightChargeBarTween);
+		left.Plugins[Array.FindIndex(left.Plugins, p => p.name == "TrickleCharger")].GetComponent<PP_Charger>().sp = right;
+		right.Plugins[Array.FindIndex(right.Plugins, p => p.name == "TrickleCharger")].GetComponent<PP_Charger>().sp = left;
+
+		// the pause panel shows the current mission; the theme changes the belt's look
+		PauseManager pause = Fill(ui.pausePanel.AddComponent<PauseManager>());
+		GameCurrMissionDisplay mission = Fill(pause.missionDetailPanel.AddComponent<GameCurrMissionDisplay>(), "reward3DModel");
+		mission.blackSilhoutte = new Material();
+		ThemeController theme = Add<ThemeController>("ThemeController", null);
+		theme.themes = new[] { new ThemeController.GameTheme { name = "Space", changes = new[] {
+			new ThemeController.GameTheme.ThemeChange { type = ThemeController.GameTheme.ThemeChange.changeType.ChangeTexture, objectToChange = belt.transform.Find("BeltTexture").gameObject, newTexture = new Texture2D(4, 4) },
+			new ThemeController.GameTheme.ThemeChange { type = ThemeController.GameTheme.ThemeChange.changeType.EnableGameObject, objectToChange = Inactive(Obj("Stars", belt.transform)) } } } };
+		NextFriendScoreUI next = Fill(Add<NextFriendScoreUI>("NextFriendScore", hud.transform));
+		Obj("HighScoreToBeat", hud.transform, typeof(ScoreToSocial)).GetComponent<ScoreToSocial>().socialPic = Obj("SocialPic", hud.transform);
+		uiCam.gameObject.AddComponent<Pause>().pauseScreen = ui.pausePanel;
+		GameObject pauseButton = Obj("PauseButton", uiCam.transform);
+		uiCam.GetComponent<Pause>().pauseButton = Box(pauseButton, new Vector3(1, 1, 1), "UI");
+		pauseButton.transform.localPosition = new Vector3(0, 0, 1);
 		generator.patternCollection = Patterns("PatternCollection", ObjectPattern.PatternDifficulty.Easy);
 		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Coins, 9, 9, 9);
 		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Rare, 8);
@@ -572,6 +598,124 @@ public static class Scenes
 		co.destroyParticles = combo.destroyParticles;
 		co.ModelList = new[] { EngineHost.Prefab(Obj("Model" + material, null, typeof(MeshRenderer))) };
 		return EngineHost.Prefab(item);
+	}
+
+	// a plugin socket beside the belt: every plugin is there, the one saved for this side is switched on
+	static SelectPlugin BuildPluginSide(string side, float x, Generator generator, ConveyorBelt belt, Combo combo, GameObject grabPlane, TweenScale barTween)
+	{
+		SelectPlugin socket = Add<SelectPlugin>(side, null);
+		socket.transform.position = new Vector3(x, 0.5f, 4);
+		socket.chargeBar = Add<ProgressBar>("ChargeBar", socket.transform);
+		socket.nguiChargeBar = (UISlider)Leaf(typeof(UISlider), "NguiChargeBar", socket.transform);
+		socket.cp_message = Add<TextMesh>("Message", socket.transform);
+		ChargeBarManager bar = socket.nguiChargeBar.gameObject.AddComponent<ChargeBarManager>();
+		bar.chargeBar = socket.nguiChargeBar;
+		bar.objectScaleTween = barTween;
+		Fill(bar);
+		ProgressBarSoundManager sound = socket.nguiChargeBar.gameObject.AddComponent<ProgressBarSoundManager>();
+		socket.nguiChargeBar.onChange += sound.PlayChargeUpSound;
+		socket.nguiChargeBar.onChange += bar.UpdateColor;
+
+		string[] names = { "Alchemy", "TWE", "Levitator", "FlashBundler", "Xray", "OilBGone", "MuckConverter", "Mysterioso", "TrashStacker", "SavingThrow", "TrickleCharger", "SafetyBot", "LifeSaver", "Hammerize" };
+		socket.Plugins = new GameObject[names.Length];
+		MysteryBox box = generator.items[6].GetComponent<MysteryBox>();
+		for (int i = 0; i < names.Length; i++)
+		{
+			GameObject plugin = socket.Plugins[i] = Inactive(Obj(names[i], socket.transform, typeof(ConveyorPlugin)));
+			ConveyorPlugin control = plugin.GetComponent<ConveyorPlugin>();
+			if (i < 4)
+			{
+				control.pluginUpgrade = names[i] + "UpgradeLevel";
+				control.chargesAtLevel = new[] { 4, 3, 2, 2 };
+				Box(plugin, new Vector3(2, 1, 2), "PluginControl");
+			}
+			switch (names[i])
+			{
+				case "Alchemy":
+					PC_Wheel wheel = plugin.AddComponent<PC_Wheel>();
+					wheel.wheelCenter = plugin.transform;
+					wheel.wheelToRotate = Obj("Wheel", plugin.transform).transform;
+					PE_Alchemy alchemy = plugin.AddComponent<PE_Alchemy>();
+					alchemy.generator = generator;
+					alchemy.upgradeRanges = new[] { 6f, 7f, 8f, 9f };
+					alchemy.destroyParticles = combo.destroyParticles;
+					break;
+				case "TWE":
+					PC_Pull pull = plugin.AddComponent<PC_Pull>();
+					pull.switchToPull = Obj("Handle", plugin.transform).transform;
+					pull.grabPlaneMask = 1 << LayerMask.NameToLayer("GrabPlane");
+					pull.lineMaterial = new Material();
+					PE_TimeWarp warp = plugin.AddComponent<PE_TimeWarp>();
+					warp.cb = belt;
+					warp.gen = generator;
+					warp.upgrades = new PE_TimeWarp.UpgradeSet[4];
+					for (int level = 0; level < 4; level++) warp.upgrades[level] = new PE_TimeWarp.UpgradeSet { time = 2 + level, beltPercentage = -0.5f };
+					break;
+				case "Levitator":
+					PC_Tap tap = plugin.AddComponent<PC_Tap>();
+					tap.button = Obj("Button", plugin.transform).transform;
+					tap.downPoint = Vector3.down * 0.2f;
+					PE_Levitate levitate = plugin.AddComponent<PE_Levitate>();
+					levitate.levitateTimes = new[] { 4f, 5f, 6f, 7f };
+					levitate.gen = generator;
+					levitate.grabPlane = grabPlane;
+					levitate.levitateCollider = Obj("LevitateZone", null, typeof(PE_Levitate_Supplemental));
+					Box(levitate.levitateCollider, new Vector3(4, 1, 3), "Default").isTrigger = true;
+					levitate.levitateCollider.transform.position = new Vector3(0, 0, 2);
+					break;
+				case "FlashBundler":
+					plugin.AddComponent<Animator>();
+					plugin.AddComponent<PC_Switch>().anim = plugin.GetComponent<Animator>();
+					PE_Flash flash = plugin.AddComponent<PE_Flash>();
+					flash.gen = generator;
+					flash.upgradeRanges = new[] { 6f, 7f, 8f, 9f };
+					break;
+				case "Xray":
+					plugin.AddComponent<PP_Xray>();
+					Zone(plugin, typeof(PP_Xray_Supplemental));
+					break;
+				case "OilBGone": plugin.AddComponent<PP_OilBGone>(); break;
+				case "MuckConverter":
+					plugin.AddComponent<PP_MuckConv>().gen = generator;
+					Zone(plugin, typeof(PP_MuckConv_Supplemental)).GetComponent<PP_MuckConv_Supplemental>().generator = generator;
+					break;
+				case "Mysterioso":
+					plugin.AddComponent<PP_Mysterioso>().mb = box;
+					Zone(plugin, typeof(PP_Mysterioso_Supp));
+					break;
+				case "TrashStacker":
+					PP_Stacker stacker = plugin.AddComponent<PP_Stacker>();
+					stacker.gen = generator;
+					stacker.destroyParticles = combo.destroyParticles;
+					stacker.chanceCurve = Line(0, 1);
+					break;
+				case "TrickleCharger": plugin.AddComponent<PP_Charger>(); break;
+				case "SafetyBot":
+					plugin.AddComponent<PP_SafetyBot>();
+					Zone(plugin, typeof(PP_SafetyBot_Supplemental)).GetComponent<PP_SafetyBot_Supplemental>().cb = belt;
+					break;
+				case "LifeSaver": plugin.AddComponent<PP_LifeSaver>(); break;
+				case "Hammerize": plugin.AddComponent<PP_Hammerize>().mb = box; break;
+			}
+		}
+
+		// the arm that holds the socket, which goes when no plugin was chosen for this side
+		GameObject arm = Obj(side + "PluginArm", null, typeof(Animator));
+		arm.transform.position = socket.transform.position;
+		arm.GetComponent<Animator>().defaultState = "Base Layer.Plugged";
+		PluginArmControl armControl = arm.AddComponent<PluginArmControl>();
+		armControl.plugins = socket.transform;
+		armControl.connection = Obj("Connection", arm.transform).transform;
+		return socket;
+	}
+
+	// the part of a passive plugin that watches the items pass on the belt
+	static GameObject Zone(GameObject plugin, Type watcher)
+	{
+		GameObject zone = Obj("Zone", plugin.transform, watcher);
+		Box(zone, new Vector3(4, 2, 2), "Default").isTrigger = true;
+		zone.transform.position = new Vector3(0, 1, 6);
+		return zone;
 	}
 
 	// coins for a coin run, a rare item when one must come

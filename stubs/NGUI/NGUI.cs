@@ -70,8 +70,18 @@ public class UIToggle : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
 	public UIWidget foregroundWidget;
+	public System.Action onChange;	// what the inspector's On Value Change list calls
 	float amount = 1f;
-	public float value { get { return amount; } set { amount = Mathf.Clamp01(value); } }
+	public float value
+	{
+		get { return amount; }
+		set
+		{
+			float before = amount;
+			amount = Mathf.Clamp01(value);
+			if (amount != before && onChange != null) onChange();
+		}
+	}
 }
 
 public class UISlider : UIProgressBar { }

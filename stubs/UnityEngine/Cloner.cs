@@ -69,6 +69,21 @@ namespace UnityEngine
 				}
 		}
 
+		// as the editor saves a new script: its serialized arrays and lists empty, its strings ""
+		internal static void SerializedDefaults(Component c)
+		{
+			if (c.GetType().Assembly == typeof(Cloner).Assembly) return;
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if (f.IsInitOnly || f.GetValue(c) != null || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (f.FieldType == typeof(string)) f.SetValue(c, "");
+					else if (f.FieldType.IsArray && Serialized(f.FieldType)) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && Serialized(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				}
+		}
+
 		static bool Serialized(Type t)
 		{
 			if (t.IsArray) return Serialized(t.GetElementType());

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		internal bool destroyed;
+		internal bool destroyed, dying;
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -111,6 +111,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.SerializedDefaults(c);
 			Attach(c);
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type need in new[] { req.m_Type0, req.m_Type1 })

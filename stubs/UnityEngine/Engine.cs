@@ -88,7 +88,7 @@ namespace UnityEngine
 				if (c.enableSent && !c.started) Begin(c);
 			Physics.CheckTriggers();
 			foreach (Component c in LiveComponents())
-				if (c.enableSent && !c.destroyed && c.gameObject.activeInHierarchy)
+				if (c.enableSent && !c.destroyed && !c.dying && !c.gameObject.dying && c.gameObject.activeInHierarchy)
 				{
 					if (!c.started) Begin(c);
 					Call(c, "Update", null, false);
@@ -209,7 +209,12 @@ namespace UnityEngine
 			Call(c, "OnDisable", null, false);
 		}
 
-		internal static void QueueDestroy(Object obj, float delay) { destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay)); }
+		// a destroy with no delay also stops the object's updates for the rest of the frame
+		internal static void QueueDestroy(Object obj, float delay)
+		{
+			destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+			if (delay <= 0) obj.dying = true;
+		}
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -535,7 +540,8 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// the game's Resources folder ships beside the build; a host may register objects (prefabs) by path
+		// the game's Resources folder ships beside the build; a host may register objects (prefabs) by path.
+		// Art did not come along: a .prefab file there stands for a blank model.
 		public static Object Load(string path)
 		{
 			Object registered = EngineHost.FindResource(path);
@@ -543,7 +549,13 @@ namespace UnityEngine
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
-				return new TextAsset { name = Path.GetFileName(path), text = System.IO.File.ReadAllText(file) };
+			{
+				Object loaded = file.EndsWith(".prefab")
+					? EngineHost.Prefab(new GameObject(Path.GetFileName(path), typeof(MeshRenderer)))
+					: new TextAsset { name = Path.GetFileName(path), text = System.IO.File.ReadAllText(file) };
+				EngineHost.RegisterResource(path, loaded);
+				return loaded;
+			}
 			return null;
 		}
 	}

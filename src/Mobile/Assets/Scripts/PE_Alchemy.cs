@@ -47,7 +47,7 @@ public class PE_Alchemy : MonoBehaviour {
                 index++;
             }
 
-            ParticlePlayer.instance.EmitParticles("CFXM_Plugin\u0010\u0010_Alchemy", transform.position + particleOffset);
+            ParticlePlayer.instance.EmitParticles("CFXM_Plugin_Alchemy", transform.position + particleOffset);
 
             for(int i = 0; i < conveyorParts.Length; i++)
             {
