@@ -175,6 +175,8 @@ public static class Scenes
 		store.rebotSpeedUpgradeDots = Upgrade("RobotSpeedLevel", panel.transform, 500, 1000, 2000);
 		Fill(store);
 
+		Obj("LastScores", panel.transform, typeof(SetupScore));
+
 		MenuTutorialManager tutorial = Add<MenuTutorialManager>("MenuTutorialManager", panel.transform);
 		tutorial.storeMan = store;
 		Fill(tutorial);
@@ -734,7 +736,11 @@ public static class Scenes
 	{
 		GameObject collection = Obj(name, null, typeof(Escalation));
 		Escalation escalation = collection.GetComponent<Escalation>();
-		escalation.escalations = new[] { new Escalation.EscalationSegments { time = 1000, difficulties = new[] { difficulty } } };
+		// the tutorial's steps (sorting, combos, the glove) each use its patterns
+		int segments = difficulty == ObjectPattern.PatternDifficulty.VeryEasy ? 3 : 1;
+		escalation.escalations = new Escalation.EscalationSegments[segments];
+		for (int i = 0; i < segments; i++)
+			escalation.escalations[i] = new Escalation.EscalationSegments { time = 1000, difficulties = new[] { difficulty } };
 		for (int p = 0; p < 2; p++)
 		{
 			ObjectPattern pattern = Add<ObjectPattern>("Pattern" + p, collection.transform);
