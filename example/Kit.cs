@@ -63,6 +63,12 @@ public static class Kit
 		return g.GetComponent(type);
 	}
 
+	// an inspector field the script keeps protected
+	public static void SetField(object script, string field, object value)
+	{
+		script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(script, value);
+	}
+
 	public static AnimationCurve Line(float from, float to)
 	{
 		return new AnimationCurve(new Keyframe(0, from, to - from, to - from), new Keyframe(1, to, to - from, to - from));

@@ -24,7 +24,18 @@ public static class Scenes
 
 		Obj("CloudAccess", null, typeof(CloudAccess));
 		Obj("NativeHelper", null, typeof(NativeHelper));
-		Obj("AchievementCollection", null, typeof(AchievementCollection)).GetComponent<AchievementCollection>().achievements = new System.Collections.Generic.List<AchievementInfo>();
+		AchievementCollection achievements = Add<AchievementCollection>("AchievementCollection", null);
+		AchievementInfo recycler = Add<AchievementInfo>("Recycler", achievements.transform);
+		recycler.achievementID = "Recycler";
+		recycler.nameLocalizationKey = "RECYCLER";
+		recycler.descriptionLocalizationKey = "RECYCLER_DESC";
+		recycler.bIncrementalStatAchievement = true;
+		recycler.statTrackerKey = "LifetimeRecycled";
+		recycler.statTrackerKeyLastUpdate = "LifetimeRecycledReported";
+		recycler.targetValue = 100;
+		recycler.GooglePlayExtras.NumSteps = 5;
+		SetField(recycler, "GooglePlayAchievementID", "CgkRecycler");
+		achievements.achievements.Add(recycler);
 
 		BuildBeltItems();
 		BuildMissions();
@@ -83,13 +94,16 @@ public static class Scenes
 			item.missionsMenuResource = "Models/" + names[i];
 			collection.alwaysUnlocked[i] = item;
 		}
-		BeltItem rare = Add<BeltItem>("GoldenCan", collection.transform);
-		rare.itemName = "GoldenCan";
-		rare.category = BeltItem.Category.Metal;
-		rare.pointValue = 1000;
-		rare.rarity = BeltItem.Rarity.Rare;
-		rare.isRare = true;
-		rare.missionsMenuResource = "Models/GoldenCan";
+		foreach (string name in new[] { "GoldenCan", "CrystalBottle" })
+		{
+			BeltItem rare = Add<BeltItem>(name, collection.transform);
+			rare.itemName = name;
+			rare.category = name == "GoldenCan" ? BeltItem.Category.Metal : BeltItem.Category.Glass;
+			rare.pointValue = 1000;
+			rare.rarity = BeltItem.Rarity.Rare;
+			rare.isRare = true;
+			rare.missionsMenuResource = "Models/" + name;
+		}
 	}
 
 	static void BuildMissions()
@@ -114,6 +128,7 @@ public static class Scenes
 		fill.description = "MISSION_FILL_2_REBOTS";
 		fill.multiplierIncreaseReward = 0.5f;
 		fill.fastUnlockPrice = 5;
+		fill.beltItemReward = GameObject.Find("CrystalBottle").GetComponent<BeltItem>();
 		missions.missionList = new[] { recycle, fill };
 	}
 
@@ -176,6 +191,7 @@ public static class Scenes
 		Fill(store);
 
 		Obj("LastScores", panel.transform, typeof(SetupScore));
+		BuildGoals(controls, store);
 
 		MenuTutorialManager tutorial = Add<MenuTutorialManager>("MenuTutorialManager", panel.transform);
 		tutorial.storeMan = store;
@@ -187,6 +203,46 @@ public static class Scenes
 		tutorial.buttonsDisabledPurchaseActivePlugin = new UIButton[0];
 		tutorial.upgradeCapacityButton = store.rebotCapacityUpgradeDots.upgradeButton;
 		tutorial.upgradeSpeedButton = store.rebotSpeedUpgradeDots.upgradeButton;
+	}
+
+	// the missions' gallery, the daily challenge and the achievements, each in its panel
+	static void BuildGoals(UIControls controls, StoreManager store)
+	{
+		MissionUIController gallery = controls.missionsPanel.AddComponent<MissionUIController>();
+		MissionDetailUI detail = Fill(Add<MissionDetailUI>("MissionDetail", gallery.transform));
+		detail.gameObject.SetActive(false);
+		gallery.galleryItems = new GalleryItem[12];
+		for (int i = 0; i < 12; i++)
+		{
+			GalleryItem item = gallery.galleryItems[i] = Add<GalleryItem>("GalleryItem" + i, gallery.transform);
+			item.detailPanel = detail;
+			item.blackSilhouette = new Material();
+			Fill(item);
+		}
+		Fill(gallery);
+
+		GameObject challenge = controls.dailyChallengePanel;
+		DailyChallengeManager manager = Fill(Add<DailyChallengeManager>("DailyChallengeManager", challenge.transform.parent));
+		DailyChallengeUI ui = challenge.AddComponent<DailyChallengeUI>();
+		ui.dcm = manager;
+		ui.todayBadges = new UISprite[5];
+		ui.completedCheckmarks = new UISprite[5];
+		ui.dailyChallengeBadges = new DCBadge[5];
+		ui.rewardAmountLabels = new UILabel[5];
+		for (int i = 0; i < 5; i++)
+		{
+			ui.todayBadges[i] = Add<UISprite>("Today" + i, challenge.transform);
+			ui.completedCheckmarks[i] = Add<UISprite>("Checkmark" + i, challenge.transform);
+			ui.dailyChallengeBadges[i] = Fill(Add<DCBadge>("Battery" + i, challenge.transform));
+			ui.rewardAmountLabels[i] = Add<UILabel>("Reward" + i, challenge.transform);
+		}
+		Fill(ui);
+
+		AchievementUI achievements = controls.achievementsPanel.AddComponent<AchievementUI>();
+		achievements.achievementCollection = AchievementCollection.Instance;
+		achievements.achievementRowPrefab = Fill(Add<AchievementRow>("AchievementRow", achievements.transform));
+		EngineHost.Prefab(achievements.achievementRowPrefab.gameObject);
+		Fill(achievements);
 	}
 
 	static ThemeRow Theme(string name, int price, ThemeManager themes)

@@ -164,6 +164,8 @@ public class PickupTests : World
 		PlayerPrefs.SetInt("NumCoins", 0);
 		PlayerPrefs.SetInt("DailyChallengeBadgesRemaining", 2);
 		PlayerPrefs.SetInt("ConsecutiveDailyChallengeDays", 1);
+		PlayerPrefs.SetString("DateLastPlayed", DateTime.Now.ToBinary().ToString());
+		PlayerPrefs.SetString("LastCompletedDailyChallengeDay", DateTime.Now.AddDays(-1).ToBinary().ToString());
 		InGame();
 		foreach (int slot in new[] { 9, 7, 10 })
 		{

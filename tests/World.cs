@@ -43,6 +43,8 @@ public abstract class World
 
 	protected World()
 	{
+		foreach (string service in new[] { "FACEBOOK_GRAPH_FILE", "GOOGLE_PLAY_GAMES_FILE", "SWRVE_RESOURCES_FILE", "PLAYERPREFS_FILE" })
+			Environment.SetEnvironmentVariable(service, null);
 		EngineHost.Reset();
 		foreach (KeyValuePair<FieldInfo, object> f in startUp)
 			f.Key.SetValue(null, Fresh(f.Value));
@@ -53,6 +55,27 @@ public abstract class World
 	{
 		PlayerPrefs.SetInt("CompletedTutorial", 1);
 		Play.ToGame();
+	}
+
+	// stats saved from earlier play: their values, and the list of stats they belong to
+	protected static void SavedStats(params object[] keysAndValues)
+	{
+		string names = "";
+		for (int i = 0; i < keysAndValues.Length; i += 2)
+		{
+			PlayerPrefs.SetInt((string)keysAndValues[i], (int)keysAndValues[i + 1]);
+			foreach (string span in Mission.TimeOptions)
+				if (((string)keysAndValues[i]).StartsWith(span)) names += "," + ((string)keysAndValues[i]).Substring(span.Length);
+		}
+		PlayerPrefs.SetString("StatTrackingKeys", names.TrimStart(','));
+	}
+
+	// a service stand-in's data file, as its setting names it
+	protected static void ServiceData(string setting, string json)
+	{
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scrapsquad-" + setting + ".json");
+		System.IO.File.WriteAllText(file, json);
+		Environment.SetEnvironmentVariable(setting, file);
 	}
 
 	protected static ConveyorObject[] Items()
@@ -82,6 +105,7 @@ public abstract class World
 	// only one kind of mystery box content, and no empty boxes
 	protected static void BoxesHold(string effect)
 	{
+		PlayerPrefs.SetInt("DCPrizeGivenToday", 1);	// no batteries in the boxes today
 		MysteryBox box = UnityEngine.Object.FindObjectOfType<Generator>().items[6].GetComponent<MysteryBox>();
 		box.emptyRatio = 0;
 		foreach (MysteryBox.MysteryEffect e in box.effects) e.weight = e.effect.name == effect ? 100 : 0;

@@ -143,6 +143,8 @@ public class Lives : MonoBehaviour
 		dict.Add("LastPlayTime", playTime.ToString());
 		dict.Add("LastConveyorBeltSpeed", cb.GetUnslowedSpeed().ToString());
 		swrveMachine.SendEventWithPayload(SwrveEvent.GAMEPLAY_FINISHED,dict);
+		swrveMachine.SendGameplayEvents();
+		AchievementCollection.Instance.UpdateAndSendProgress();
 		PlayerPrefs.SetInt("ShowScoreScreen",1);
 		PlayerPrefs.SetInt("ReturnFromGame",1);
 		MasterAudio.PlaySound("Conveyor_End");
