@@ -192,6 +192,7 @@ public static class Scenes
 
 		Obj("LastScores", panel.transform, typeof(SetupScore));
 		BuildGoals(controls, store);
+		BuildSocial(controls);
 
 		MenuTutorialManager tutorial = Add<MenuTutorialManager>("MenuTutorialManager", panel.transform);
 		tutorial.storeMan = store;
@@ -203,6 +204,20 @@ public static class Scenes
 		tutorial.buttonsDisabledPurchaseActivePlugin = new UIButton[0];
 		tutorial.upgradeCapacityButton = store.rebotCapacityUpgradeDots.upgradeButton;
 		tutorial.upgradeSpeedButton = store.rebotSpeedUpgradeDots.upgradeButton;
+	}
+
+	// the friends' scores and the inbox of app requests
+	static void BuildSocial(UIControls controls)
+	{
+		FriendsUI friends = controls.friendsPanel.AddComponent<FriendsUI>();
+		friends.friendRowPrefab = Fill(Add<FriendRow>("FriendRow", friends.transform));
+		EngineHost.Prefab(friends.friendRowPrefab.gameObject);
+		Fill(friends);
+		Inbox inbox = controls.inboxPanel.AddComponent<Inbox>();
+		inbox.mainMenuPanel = controls;
+		inbox.messageRowPrefab = Fill(Add<MessageRow>("MessageRow", inbox.transform));
+		EngineHost.Prefab(inbox.messageRowPrefab.gameObject);
+		Fill(inbox);
 	}
 
 	// the missions' gallery, the daily challenge and the achievements, each in its panel

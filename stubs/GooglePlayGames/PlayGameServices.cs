@@ -4,7 +4,8 @@
 // (none: nobody can sign in):
 //   { "player": { "id": "g1", "name": "Ada" },
 //     "achievements": [ { "id": "CgkI...", "steps": 5 }, ... ],
-//     "scores": [ { "leaderboard": "main", "player": "g2", "name": "Bob", "value": 500 }, ... ] }
+//     "scores": [ { "leaderboard": "main", "player": "g2", "name": "Bob", "value": 500 }, ... ],
+//     "cloud": { "0": "what the player saved in slot 0 on another device" } }
 // Events are raised at once, during the call that causes them.
 using System;
 using System.Collections.Generic;
@@ -87,6 +88,9 @@ public static class PlayGameServices
 				Dictionary<string, object> a = (Dictionary<string, object>)o;
 				achievements.Add(new GPGAchievementMetadata { achievementId = (string)a["id"], numberOfSteps = a.ContainsKey("steps") ? Convert.ToInt32(a["steps"]) : 1 });
 			}
+		if (data.ContainsKey("cloud"))
+			foreach (KeyValuePair<string, object> slot in (Dictionary<string, object>)data["cloud"])
+				cloud[int.Parse(slot.Key)] = (string)slot.Value;
 		if (data.ContainsKey("scores"))
 			foreach (object o in (List<object>)data["scores"])
 			{

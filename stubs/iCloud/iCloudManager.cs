@@ -1,6 +1,7 @@
 // Stand-in for the iCloud key-value store plug-in for Unity (iCloudManager, iCloudData, CEvent): an
 // in-memory store that raises its events at once: `initialized` (or `initFailed` when no iCloud account is
-// signed in), `dataChanged` when another device changes a value, `dataReceived` for each requested key.
+// signed in) to each listener as it registers, the store being ready from the start; `dataChanged` when
+// another device changes a value; `dataReceived` for each requested key.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,14 +33,10 @@ public class iCloudManager
 	/// <summary>Host: whether an iCloud account is signed in on the device.</summary>
 	public bool accountAvailable = true;
 
-	public event Action initialized, initFailed, dataChanged;
+	public event Action dataChanged;
 	public event Action<CEvent> dataReceived;
-
-	public void init()
-	{
-		if (accountAvailable) { if (initialized != null) initialized(); }
-		else if (initFailed != null) initFailed();
-	}
+	public event Action initialized { add { if (accountAvailable) value(); } remove { } }
+	public event Action initFailed { add { if (!accountAvailable) value(); } remove { } }
 
 	public void setString(string key, string value) { store[key] = value; }
 

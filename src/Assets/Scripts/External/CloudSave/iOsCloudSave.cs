@@ -17,6 +17,10 @@ public class iOSCloudSave : CloudSaveBase
 	{
 		base.Awake();
 		Debug.LogWarning("iOSCloudSave was created for non-iOS platform");
+		iCloudManager.instance.dataChanged += OnDataChanged;
+		iCloudManager.instance.dataReceived += OnDataReceive;
+		iCloudManager.instance.initFailed += OnInitFailed;
+		iCloudManager.instance.initialized += OnInit;
 	}
 	
 	void Update()
