@@ -24,6 +24,7 @@ public static class Scenes
 
 		Obj("CloudAccess", null, typeof(CloudAccess));
 		Obj("NativeHelper", null, typeof(NativeHelper));
+		Obj("CBHelper", null, typeof(CBHelper));
 		AchievementCollection achievements = Add<AchievementCollection>("AchievementCollection", null);
 		AchievementInfo recycler = Add<AchievementInfo>("Recycler", achievements.transform);
 		recycler.achievementID = "Recycler";
@@ -193,6 +194,17 @@ public static class Scenes
 		Obj("LastScores", panel.transform, typeof(SetupScore));
 		BuildGoals(controls, store);
 		BuildSocial(controls);
+		BuildSections(controls);
+
+		Fill(controls.settingsPanel.AddComponent<SettingsMenu>()).musicToggle.gameObject.AddComponent<UpdateToggle>();
+		Obj("SoundButton", panel.transform, typeof(SoundControl));
+		GameObject devCamera = Obj("DevButtons", panel.transform, typeof(Camera), typeof(Button));
+		devCamera.GetComponent<Camera>().orthographic = true;
+		devCamera.GetComponent<Camera>().enabled = false;
+		devCamera.transform.position = new Vector3(100, 0, -10);
+		GameObject deletePrefs = Obj("DeletePrefsButton", devCamera.transform, typeof(DeletePrefs));
+		deletePrefs.transform.localPosition = new Vector3(0, 0, 0.8f);
+		devCamera.GetComponent<Button>().buttons = new Collider[] { Box(deletePrefs, new Vector3(1, 1, 0.2f), "UI") };
 
 		MenuTutorialManager tutorial = Add<MenuTutorialManager>("MenuTutorialManager", panel.transform);
 		tutorial.storeMan = store;
@@ -204,6 +216,35 @@ public static class Scenes
 		tutorial.buttonsDisabledPurchaseActivePlugin = new UIButton[0];
 		tutorial.upgradeCapacityButton = store.rebotCapacityUpgradeDots.upgradeButton;
 		tutorial.upgradeSpeedButton = store.rebotSpeedUpgradeDots.upgradeButton;
+	}
+
+	// the lair (plugins, store, boosts, themes), friends and goals (missions, daily challenge, achievements):
+	// each panel slides in when its section opens it
+	static void BuildSections(UIControls controls)
+	{
+		GameObject boosts = Inactive(Obj("BoostsPanel", controls.transform));
+		GameObject[] panels = { controls.pluginsPanel, controls.storePanel, boosts, controls.themesPanel.gameObject, controls.friendsPanel,
+			controls.missionsPanel, controls.dailyChallengePanel, controls.achievementsPanel };
+		foreach (GameObject p in panels) p.AddComponent<TweenPosition>().enabled = false;
+		controls.lairSection = Section("LairSection", controls, panels);
+		controls.friendsSection = Section("FriendsSection", controls, panels);
+		controls.goalsSection = Section("GoalsSection", controls, panels);
+	}
+
+	static UISection Section(string name, UIControls controls, GameObject[] panels)
+	{
+		UISection section = Add<UISection>(name, controls.transform);
+		section.pluginPanel = panels[0];
+		section.storePanel = panels[1];
+		section.boostsPanel = panels[2];
+		section.themePanel = panels[3];
+		section.friendsPanel = panels[4];
+		section.missionsPanel = panels[5];
+		section.dailyChallengePanel = panels[6];
+		section.achievementsPanel = panels[7];
+		section.bottomButtons = Add<UIWidget>("BottomButtons", section.transform);
+		section.bottomButtons.gameObject.AddComponent<TweenPosition>().enabled = false;
+		return Fill(section);
 	}
 
 	// the friends' scores and the inbox of app requests
