@@ -50,10 +50,7 @@ public class UIButton : MonoBehaviour
 	}
 }
 
-public class UIPanel : MonoBehaviour
-{
-	public float alpha = 1f;
-}
+public class UIPanel : MonoBehaviour { }
 
 public class UITable : MonoBehaviour
 {
@@ -104,14 +101,11 @@ public abstract class UITweener : MonoBehaviour
 	float direction = 1f;
 	float startAt = -1f;
 
-	public float tweenFactor { get { return factor; } }
-
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
 	public void Play(bool forward)
 	{
 		direction = forward ? 1f : -1f;
-		startAt = -1f;
 		enabled = true;
 	}
 	public void ResetToBeginning()
@@ -132,6 +126,7 @@ public abstract class UITweener : MonoBehaviour
 		if ((direction > 0 && factor >= 1f) || (direction < 0 && factor <= 0f))
 		{
 			enabled = false;
+			startAt = -1f;
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		}

@@ -311,10 +311,6 @@ namespace UnityEngine
 			if (!co.done) coroutines.Add(co);
 			return co;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines) if (co.owner == (object)owner) co.done = true;
-		}
 		internal static int Frame { get { return frame; } }
 	}
 
@@ -387,11 +383,10 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static int frameCount { get; private set; }
 
 		internal static void Reset()
 		{
-			timeScale = 1f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = timeSinceLevelLoad = 0; frameCount = 0;
+			timeScale = 1f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = timeSinceLevelLoad = 0;
 		}
 		internal static void Advance(float dt)
 		{
@@ -400,7 +395,6 @@ namespace UnityEngine
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 			realtimeSinceStartup += dt;
-			frameCount++;
 		}
 	}
 
@@ -425,13 +419,8 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static int touchCount { get { return touchList.Length; } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static bool GetMouseButton(int b) { return mouse[b]; }
 		public static bool GetMouseButtonDown(int b) { return mouse[b] && !mouseBefore[b]; }
 		public static bool GetMouseButtonUp(int b) { return !mouse[b] && mouseBefore[b]; }
-		public static bool GetKey(KeyCode k) { return keys.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k) && !keysBefore.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return !keys.Contains(k) && keysBefore.Contains(k); }
 
 		/// <summary>Host: the touches of the next frame (they last that one frame).</summary>

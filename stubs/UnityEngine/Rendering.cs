@@ -73,8 +73,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 		Texture2D() { }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color[] GetPixels(int x, int y, int w, int h)
 		{
@@ -133,8 +131,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public class ParticleSystem : Component

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInBack, easeOutBack }
+	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInSine, easeInBack }
 
 	enum Kind { Value, Move, Scale, Shake }
 
@@ -111,11 +111,8 @@ public class iTween : MonoBehaviour
 			case EaseType.linear: return p;
 			case EaseType.easeInQuad: return p * p;
 			case EaseType.easeOutQuad: return -p * (p - 2);
-			case EaseType.easeInOutQuad: return p < 0.5f ? 2 * p * p : -1 + (4 - 2 * p) * p;
 			case EaseType.easeInSine: return 1 - Mathf.Cos(p * Mathf.PI / 2);
-			case EaseType.easeOutSine: return Mathf.Sin(p * Mathf.PI / 2);
-			case EaseType.easeInBack: return p * p * (2.70158f * p - 1.70158f);
-			default: { float q = p - 1; return q * q * (2.70158f * q + 1.70158f) + 1; }
+			default: return p * p * (2.70158f * p - 1.70158f);	// easeInBack
 		}
 	}
 }
