@@ -107,30 +107,30 @@ public static class Scenes
 		}
 	}
 
+	// a mission's key is built from its category, item, action and time span (Mission's lists)
 	static void BuildMissions()
 	{
 		MissionCollection missions = Add<MissionCollection>("MissionCollection", null);
-		Mission recycle = Add<Mission>("RecyclePaper", missions.transform);
-		recycle.categoryIndex = 0;			// Regular Trash
-		recycle.RegularTrashItemsIndex = 0;	// Paper
-		recycle.RegularTrashActionsIndex = 1;	// Recycle
-		recycle.timeOptionsIndex = 4;		// Lifetime
-		recycle.count = 10;
-		recycle.description = "MISSION_RECYCLE_10_PAPER";
-		recycle.multiplierIncreaseReward = 0.5f;
-		recycle.fastUnlockPrice = 5;
-		recycle.beltItemReward = GameObject.Find("GoldenCan").GetComponent<BeltItem>();
-		Mission fill = Add<Mission>("FillRebots", missions.transform);
-		fill.categoryIndex = 3;			// Rebots
-		fill.RebotItemsIndex = 4;		// Any
-		fill.RebotActionsIndex = 0;		// Fill
-		fill.timeOptionsIndex = 0;		// Game
-		fill.count = 2;
-		fill.description = "MISSION_FILL_2_REBOTS";
-		fill.multiplierIncreaseReward = 0.5f;
-		fill.fastUnlockPrice = 5;
-		fill.beltItemReward = GameObject.Find("CrystalBottle").GetComponent<BeltItem>();
-		missions.missionList = new[] { recycle, fill };
+		missions.missionList = new[]
+		{
+			Mission(missions, "RecyclePaper", 0, 0, 1, 4, 10, "MISSION_RECYCLE_10_PAPER", "GoldenCan"),	// Regular Trash, Paper, Recycle, Lifetime
+			Mission(missions, "FillRebots", 3, 4, 0, 0, 2, "MISSION_FILL_2_REBOTS", "CrystalBottle")		// Rebots, Any, Fill, Game
+		};
+	}
+
+	static Mission Mission(MissionCollection missions, string name, int category, int item, int action, int timeSpan, int count, string description, string reward)
+	{
+		Mission mission = Add<Mission>(name, missions.transform);
+		mission.categoryIndex = category;
+		mission.RegularTrashItemsIndex = mission.RebotItemsIndex = item;
+		mission.RegularTrashActionsIndex = mission.RebotActionsIndex = action;
+		mission.timeOptionsIndex = timeSpan;
+		mission.count = count;
+		mission.description = description;
+		mission.multiplierIncreaseReward = 0.5f;
+		mission.fastUnlockPrice = 5;
+		mission.beltItemReward = GameObject.Find(reward).GetComponent<BeltItem>();
+		return mission;
 	}
 
 	// ---------------- 1: the menu ----------------

@@ -205,9 +205,7 @@ public class ScoreScreenTests : MenuWorld
 	{
 		PlayerPrefs.SetInt("ShowScoreScreen", 1);
 		PlayerPrefs.SetInt("LastScoreEarned", 2000);
-		PlayerPrefs.SetInt("GameMetalRecycle", 7);
-		PlayerPrefs.SetInt("GameCoinCollect", 5);
-		PlayerPrefs.SetString("StatTrackingKeys", "MetalRecycle,CoinCollect");
+		SavedStats("GameMetalRecycle", 7, "GameCoinCollect", 5);
 		InMenu(100);
 		ScoreUI score = controls.scorePanel.GetComponent<ScoreUI>();
 		Assert.True(controls.scorePanel.activeSelf);
