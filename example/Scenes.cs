@@ -440,7 +440,7 @@ public static class Scenes
 		foreach (float x in new[] { -9f, 9f })
 		{
 			GameObject wall = Obj("wall", null);
-			Box(wall, new Vector3(1, 6, 60), "Default");
+			Box(wall, new Vector3(1, 2, 60), "Default");
 			wall.transform.position = new Vector3(x, 0, 0);
 		}
 

@@ -87,6 +87,8 @@ public class SortingTests : World
 		Play.Touch(TouchPhase.Moved, second.transform.position);
 		Assert.True(second.IsGrabbed());
 		Play.Touch(TouchPhase.Moved, Above(kind));
+		Assert.InRange(first.transform.position.x - Above(kind).x, -0.3f, 0.3f);	// the items follow the finger
+		Assert.True(GameObject.Find("Rebot" + kind).GetComponent<Animator>().GetBool("OpenMouth"));
 		Play.Touch(TouchPhase.Ended, Above(kind));
 
 		// two items of 100: the curve gives 1 + 2/8 of the extra 2, so x1.5
@@ -232,6 +234,20 @@ public class LivesTests : World
 		Assert.True(PlayerPrefs.GetInt("LastPlayTime") > 0);
 		Assert.Contains("gameplay.finished", string.Join(",", SwrveComponent.Instance.SDK.Sent));
 		Play.Until(() => GameObject.Find("MainMenuPanel") != null && GameObject.Find("ConveyorBelt") == null, 10);
+	}
+
+	[Fact]
+	public void AnItemDroppedOnTheWallCostsItsPointsButNoLife()
+	{
+		InGame();
+		Score score = Camera.main.GetComponent<Score>();
+		score.AddScore(500, false);
+		ConveyorObject item = NextItem();
+		Play.Drag(item.transform.position, new Vector3(9, 0, item.transform.position.z));
+		Play.Frames(45);
+		Assert.True(item == null);
+		Assert.Equal(400, score.GetCurrentScore());
+		Assert.Equal(3, Camera.main.GetComponent<Lives>().numOfLives);
 	}
 
 	[Fact]

@@ -26,8 +26,11 @@ public class StoreTests : MenuWorld
 	public void ConsumablesCostCoinsAndPacksGoThroughBillingWhichRefusesUnpaid()
 	{
 		InMenu(1000);
+		Assert.True(store.gloveChargeAffordableBadge.gameObject.activeSelf);
+		Assert.False(store.headStartAffordableBadge.gameObject.activeSelf);
 		store.Buy1LavaBomb();
 		Assert.Equal(150, PlayerPrefs.GetInt("NumCoins"));
+		Assert.False(store.gloveChargeAffordableBadge.gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("NumGloveBombs"));
 		Assert.Equal("150", store.coinCashLabel.text);
 		store.Buy1HeadStart();
@@ -45,6 +48,7 @@ public class StoreTests : MenuWorld
 		Unibiller.CompletePurchaseForTest(SwrveResource.IAP_SACK_OF_COINS);
 		Assert.Equal(10150, PlayerPrefs.GetInt("NumCoins"));
 		Assert.False(store.paymentStatusUI.greyOut.gameObject.activeSelf);
+		Assert.Contains("iap 1 sack_of_coins 0.99 USD", SwrveComponent.Instance.SDK.Sent);
 	}
 }
 

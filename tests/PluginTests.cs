@@ -30,9 +30,15 @@ public class ActivePluginTests : PluginWorld
 		Assert.Equal("Levitator", levitator.name);
 		Assert.True(levitator.gameObject.activeInHierarchy);
 		GameObject grabPlane = GameObject.Find("GrabPlane");
+		SelectPlugin socket = GameObject.Find("Left").GetComponent<SelectPlugin>();
+		Assert.Null(GameObject.Find("RightPluginArm"));	// no plugin for that side
 		Vector3 button = levitator.transform.position;
+		Assert.Equal(Language.Get("PUSH", "Tutorial"), socket.cp_message.text);
 		for (int i = 0; i < 4; i++) Tap(button);
 		Assert.Equal(1f, levitator.charge, 3);
+		Assert.Equal(Language.Get("TAP", "Tutorial"), socket.cp_message.text);
+		Assert.True(socket.nguiChargeBar.GetComponent<ChargeBarManager>().greenButtonScaleTween.enabled);
+		Assert.Contains("Plugin_PowerUp_mhm", MasterAudio.Played);
 
 		Tap(button);	// too soon after the charge filled up
 		Assert.Equal(2f, grabPlane.transform.position.y, 3);
