@@ -7,6 +7,8 @@ namespace Chartboost
 		public static bool initialized, paused;
 		public static int interstitialsRequested;
 
+		static CBBinding() { UnityEngine.EngineHost.Resetting += () => { initialized = paused = false; interstitialsRequested = 0; }; }
+
 		public static void init(string appId, string appSignature) { initialized = true; }
 		public static void pause(bool pause) { paused = pause; }
 		public static void destroy() { initialized = false; }

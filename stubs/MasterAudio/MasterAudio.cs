@@ -18,9 +18,9 @@ public class MasterAudio : MonoBehaviour
 	public static string PlaylistName = "";
 	public static bool PlaylistPaused;
 
-	public static void Reset()
+	static MasterAudio()
 	{
-		Played.Clear(); Playing.Clear(); MutedBuses.Clear(); PlaylistName = ""; PlaylistPaused = false;
+		EngineHost.Resetting += () => { Played.Clear(); Playing.Clear(); MutedBuses.Clear(); PlaylistName = ""; PlaylistPaused = false; };
 	}
 
 	public static void PlaySound(string sound, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)

@@ -24,7 +24,7 @@ public static class Unibiller
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<PurchasableItem> onPurchaseComplete;
 	public static event Action<PurchasableItem> onPurchaseFailed;
-	public static event Action<PurchasableItem> onPurchaseCancelled;
+	public static event Action<PurchasableItem> onPurchaseCancelled { add { } remove { } }	// nobody cancels here
 	public static event Action<bool> onTransactionsRestored;
 
 	static Unibiller()
@@ -32,7 +32,7 @@ public static class Unibiller
 		EngineHost.Resetting += () =>
 		{
 			items = null; receipts.Clear();
-			onBillerReady = null; onPurchaseComplete = null; onPurchaseFailed = null; onPurchaseCancelled = null; onTransactionsRestored = null;
+			onBillerReady = null; onPurchaseComplete = null; onPurchaseFailed = null; onTransactionsRestored = null;
 		};
 	}
 
