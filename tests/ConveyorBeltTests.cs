@@ -8,6 +8,7 @@ public class ConveyorBeltTests : World
 	public void FollowsItsCurveAndRecoversFromHalfSpeed()
 	{
 		PlayerPrefs.SetInt("CompletedTutorial", 1);
+		PlayerPrefs.SetInt("DebugTextEnabled", 1);
 		Play.ToGame();
 		ConveyorBelt belt = Object.FindObjectOfType<ConveyorBelt>();
 		AnimationCurve curve = belt.speedCurves[ConveyorBelt.speedCurveIndex].curve;
@@ -17,6 +18,7 @@ public class ConveyorBeltTests : World
 		Assert.Equal(Expected(), belt.GetSpeed(), 3);
 		Assert.Equal(-belt.GetSpeed(), belt.GetVelocity().z, 3);
 		Assert.True(Object.FindObjectOfType<UVscroll>().renderer.material.mainTextureOffset.y > 0);
+		Assert.StartsWith("Game Time: 0:03\nConveyor Speed: ", Camera.main.GetComponentInChildren<GUIText>().text);
 
 		// half speed for 2 s: down in 0.1 s, held, back up over the last 0.5 s, and the game clock waits
 		float before = belt.GetSpeed();
@@ -29,5 +31,11 @@ public class ConveyorBeltTests : World
 		Play.Frames(30);
 		Assert.Equal(4f, belt.totalGameTime, 1);
 		Assert.Equal(Expected(), belt.GetSpeed(), 3);
+
+		// a head start races the belt and turns the rebots' suction on
+		belt.SetHeadStart();
+		Play.Frames(10);
+		Assert.Equal(belt.headStartSpeed, belt.GetSpeed(), 1);
+		Assert.True(BinSuction.binIsSucking);
 	}
 }

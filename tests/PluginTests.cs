@@ -47,8 +47,9 @@ public class ActivePluginTests : PluginWorld
 		Play.Frames(5);
 		Assert.Equal(3f, grabPlane.transform.position.y, 3);
 		Assert.Equal(1, StatTracking.GetStat("GameLevitatorUse"));
+		Assert.True(Spawn(0, 3).GetComponent<ConveyorObject>().isLevitating());	// an item in the lifted zone
 		Assert.True(levitator.isChargingDown());
-		Play.Frames(60);
+		Play.Frames(59);
 		Assert.InRange(levitator.charge, 0.4f, 0.6f);
 		Play.Frames(70);
 		Assert.Equal(0f, levitator.charge);
@@ -74,6 +75,26 @@ public class ActivePluginTests : PluginWorld
 		Play.Frames(30);
 		Assert.True(Items().Length <= items);
 		Assert.Equal(1, StatTracking.GetStat("GameTimeWarperUse"));
+	}
+
+	[Fact]
+	public void AFlashBundlerSwitchedBackAndForthBundlesTheItemsInRangeIntoStacks()
+	{
+		ConveyorPlugin flash = Equip("FlashBundler");
+		Vector3 lever = flash.transform.position;
+		Play.Touch(TouchPhase.Began, lever);
+		for (int swipe = 0; swipe < 4; swipe++)
+			Play.Touch(TouchPhase.Moved, lever + Vector3.right * (swipe % 2 == 0 ? 2 : -2));
+		Play.Touch(TouchPhase.Ended, lever);
+		Assert.Equal(1f, flash.charge, 3);
+
+		Spawn(0, 2);
+		Spawn(1, 3);
+		Play.Frames(20);
+		Tap(lever);
+		Play.Frames(2);
+		Assert.Equal(2, Array.FindAll(Items(), i => i.objectType == ConveyorObject.CO_Type.Stacked && Vector3.Distance(i.transform.position, lever) < 6).Length);
+		Assert.Equal(1, StatTracking.GetStat("GameFlashUse"));
 	}
 
 	[Fact]

@@ -39,6 +39,13 @@ public class MysteryBoxTests : World
 		Play.Frames(20);
 		Assert.Equal(3, lives.numOfLives);
 		Assert.True(icon == null);
+
+		// while the day's batteries are not all found, a box may hold one instead
+		PlayerPrefs.SetInt("DCPrizeGivenToday", 0);
+		PlayerPrefs.SetInt("DailyChallengeBadgesRemaining", 3);
+		Object.FindObjectOfType<Generator>().items[6].GetComponent<MysteryBox>().dailyChallengeAppearsOneOutOf = 1;
+		Assert.True(Spawn(6) == null);
+		Assert.Contains(Items(), i => i.CompareTag("DailyChallenge"));
 	}
 
 	[Fact]
@@ -56,6 +63,9 @@ public class MysteryBoxTests : World
 		Assert.True(Generator.coinTimer > 0);
 		Assert.True(belt.GetSpeed() < speed);
 
+		BoxesHold("BonusPoints");
+		Spawn(6).GetComponent<ConveyorObject>().Kill();
+		Assert.Equal(5000, Camera.main.GetComponent<Score>().GetCurrentScore());
 		BoxesHold("GloveBomb");
 		Spawn(6).GetComponent<ConveyorObject>().Kill();
 		BoxesHold("GoldenHammer");
