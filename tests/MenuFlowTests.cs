@@ -31,6 +31,26 @@ public class NavigationTests : MenuWorld
 	}
 
 	[Fact]
+	public void AFirstScoreScreenStartsTheUpgradeTutorialWhichTheLairTakesOn()
+	{
+		PlayerPrefs.SetInt("NumCoins", 0);
+		PlayerPrefs.SetInt("ShowScoreScreen", 1);
+		Play.ToMenu();
+		controls = GameObject.Find("MainMenuPanel").GetComponent<UIControls>();
+		TutorialHandManager hands = Object.FindObjectOfType<MenuTutorialManager>().handManager;
+		Assert.True(MenuTutorialManager.isDoingRebotUpgradeTutorial());
+		Assert.True(hands.shopHand.activeSelf);
+
+		controls.OpenLair();
+		Play.Frames(40);
+		Assert.True(controls.lairSection.boostsPanel.GetComponent<TweenPosition>().enabled);
+		Assert.Equal(1000, PlayerPrefs.GetInt("NumCoins"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AddedCoins"));
+		Assert.True(hands.upgradeCapacityHand.activeSelf && hands.upgradeSpeedHand.activeSelf);
+		Assert.False(hands.shopHand.activeSelf);
+	}
+
+	[Fact]
 	public void DialogsOpenAndCloseAndTheSettingsKeepMusicAndSounds()
 	{
 		PlayerPrefs.SetInt("MusicEnabled", 1);
