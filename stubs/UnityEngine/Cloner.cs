@@ -65,7 +65,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!all && (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false) || !Serialized(f.FieldType))) continue;
-					f.SetValue(to, CopyValue(f.GetValue(from), all, map));
+					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 		}
 
@@ -91,7 +91,7 @@ namespace UnityEngine
 			return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace != "System";
 		}
 
-		static object CopyValue(object v, bool all, Dictionary<object, object> map)
+		static object CopyValue(object v, Dictionary<object, object> map)
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
 			object mapped;
@@ -101,13 +101,13 @@ namespace UnityEngine
 			if (v is Array)
 			{
 				Array src = (Array)v, copy = Array.CreateInstance(type.GetElementType(), src.Length);
-				for (int i = 0; i < src.Length; i++) copy.SetValue(CopyValue(src.GetValue(i), all, map), i);
+				for (int i = 0; i < src.Length; i++) copy.SetValue(CopyValue(src.GetValue(i), map), i);
 				return copy;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList copy = (IList)Activator.CreateInstance(type);
-				foreach (object item in (IList)v) copy.Add(CopyValue(item, all, map));
+				foreach (object item in (IList)v) copy.Add(CopyValue(item, map));
 				return copy;
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Namespace != "System")
@@ -117,7 +117,7 @@ namespace UnityEngine
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(Fields))
 						if (!f.IsDefined(typeof(NonSerializedAttribute), false))
-							f.SetValue(copy, CopyValue(f.GetValue(v), all, map));
+							f.SetValue(copy, CopyValue(f.GetValue(v), map));
 				return copy;
 			}
 			return v;
