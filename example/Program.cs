@@ -48,6 +48,11 @@ public static class Play
 	public static void ToGame()
 	{
 		ToMenu();
+		PressPlay();
+	}
+
+	public static void PressPlay()
+	{
 		GameObject.Find("MainMenuPanel").GetComponent<UIControls>().LoadMainGameplay();
 		Until(() => GameObject.Find("ConveyorBelt") != null, 10);
 		Frames(1);

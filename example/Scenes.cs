@@ -196,7 +196,10 @@ public static class Scenes
 		BuildSocial(controls);
 		BuildSections(controls);
 
-		Fill(controls.settingsPanel.AddComponent<SettingsMenu>()).musicToggle.gameObject.AddComponent<UpdateToggle>();
+		SettingsMenu settings = Fill(controls.settingsPanel.AddComponent<SettingsMenu>());
+		settings.musicToggle.gameObject.AddComponent<UpdateToggle>();
+		settings.musicToggle.onChange += settings.ToggleMusic;
+		settings.sfxToggle.onChange += settings.ToggleSFX;
 		Obj("SoundButton", panel.transform, typeof(SoundControl));
 		GameObject devCamera = Obj("DevButtons", panel.transform, typeof(Camera), typeof(Button));
 		devCamera.GetComponent<Camera>().orthographic = true;
@@ -402,6 +405,8 @@ public static class Scenes
 		ui.pausePanel = Inactive(Obj("PausePanel", hud.transform));
 		ui.paymentStatusUI = Fill(Add<PaymentStatusUI>("PaymentStatus", hud.transform));
 		Fill(ui);
+		ui.musicToggle.onChange += ui.ToggleMusic;
+		ui.sfxToggle.onChange += ui.ToggleSFX;
 		Recovery recovery = Fill(ui.recoveryPanel.GetComponent<Recovery>());
 		recovery.hudController = ui;
 		recovery.secondsVisible = 5;

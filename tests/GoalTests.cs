@@ -135,7 +135,7 @@ public class DailyChallengeTests : World
 		Play.ToMenu();
 		Assert.Equal(0, Object.FindObjectOfType<DailyChallengeManager>().consecutiveDays);
 
-		EngineHost.Reset();
+		Again();
 		PlayerPrefs.SetInt("NumCoins", 0);
 		PlayerPrefs.SetInt("AddedCoins", 1);
 		new GameObject("DCTest", typeof(DCTest));

@@ -46,19 +46,17 @@ public class HudTests : World
 	}
 
 	[Fact]
-	public void TheTogglesIgnoreTheirFirstCallThenSwitchMusicAndSounds()
+	public void TheTogglesSwitchMusicAndSoundsFromTheFirstTap()
 	{
 		InGame();
 		UIController hud = Object.FindObjectOfType<UIController>();
 		Assert.Equal("GamePlaylist", MasterAudio.PlaylistName);
-		hud.musicToggle.value = true;
-		hud.ToggleMusic();	// NGUI calls it once as the toggle starts
 		Assert.False(MasterAudio.PlaylistPaused);
-		hud.ToggleMusic();
+		hud.musicToggle.value = true;
+		hud.ToggleMusic();	// the player's first tap
 		Assert.True(MasterAudio.PlaylistPaused);
 		Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled"));
 		hud.sfxToggle.value = true;
-		hud.ToggleSFX();
 		hud.ToggleSFX();
 		Assert.Contains("SFX", MasterAudio.MutedBuses);
 		hud.sfxToggle.value = false;

@@ -70,13 +70,11 @@ public class NavigationTests : MenuWorld
 		Assert.Equal("Music on", settings.musicLabel.text);
 		Assert.False(settings.musicToggle.value);
 		settings.musicToggle.value = true;
-		settings.ToggleMusic();	// NGUI's first call as the toggle starts
-		Assert.Equal("Music on", settings.musicLabel.text);
-		settings.ToggleMusic();
+		settings.ToggleMusic();	// the player's first tap
 		Assert.Equal("Music off", settings.musicLabel.text);
 		Assert.True(MasterAudio.PlaylistPaused);
+		Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled"));
 		settings.sfxToggle.value = true;
-		settings.ToggleSFX();
 		settings.ToggleSFX();
 		Assert.Contains("SFX", MasterAudio.MutedBuses);
 		Assert.Equal(0, PlayerPrefs.GetInt("SFXEnabled"));

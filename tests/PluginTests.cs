@@ -133,6 +133,7 @@ public class PassivePluginTests : PluginWorld
 		Assert.Equal(4, lives.maxnumLives);
 		Assert.Equal(4, lives.numOfLives);
 		Assert.Equal(1, StatTracking.GetStat("LifetimePassiveUse"));
+		Assert.Equal(1, StatTracking.GetStat("GamePassivePlayWith"));	// counted as the round began, not cleared after
 	}
 
 	[Fact]
@@ -175,7 +176,12 @@ public class PassivePluginTests : PluginWorld
 	[Fact]
 	public void HammerizeMakesHammersLikelierInBoxes()
 	{
-		Equip("Hammerize");
+		// no shop row sells it, so only a saved game can hold it; the game scene reads it from there
+		PlayerPrefs.SetInt("CompletedTutorial", 1);
+		Play.ToMenu();
+		PlayerPrefs.SetString("LeftPlugin", "Hammerize");
+		Play.PressPlay();
+		Assert.Equal("Hammerize", GameObject.Find("Left").GetComponent<SelectPlugin>().selectedPlugin.name);
 		MysteryBox.MysteryEffect hammers = Array.Find(Object.FindObjectOfType<Generator>().items[6].GetComponent<MysteryBox>().effects, e => e.effect.name == "GoldenHammer");
 		Assert.Equal(62, hammers.weight);
 	}

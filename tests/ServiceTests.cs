@@ -73,7 +73,7 @@ public class SocialTests : World
 		Assert.False(FB.IsLoggedIn);
 		Assert.Null(SocialHelper.singleton.friends);
 
-		EngineHost.Reset();
+		Again();
 		ServiceData("FACEBOOK_GRAPH_FILE", Graph);
 		Play.ToMenu();
 		SocialHelper.singleton.LogIn();
@@ -137,7 +137,7 @@ public class AnalyticsTests : World
 		Assert.Equal("com.elrera.scrapsquad.sack_of_coins_b", SwrveResource.IAP_SACK_OF_COINS);
 		Assert.Equal(3000, StoreManager.add5MultiplierPrice);
 
-		EngineHost.Reset();
+		Again();
 		Environment.SetEnvironmentVariable("SWRVE_RESOURCES_FILE", "/nonexistent/resources.json");
 		SwrveResource.INGAME_CURRENCY_5XMULTIPLIER = 4000;
 		SwrveResource.finishedGatheringResources = false;

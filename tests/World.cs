@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Every test starts from a fresh world: the stand-in engine's and the game's static state as at start-up.
-public abstract class World
+public abstract class World : IDisposable
 {
 	// the game's static fields as at start-up, taken before any test runs
 	static readonly Dictionary<FieldInfo, object> startUp = new Dictionary<FieldInfo, object>();
@@ -43,11 +43,29 @@ public abstract class World
 
 	protected World()
 	{
+		FreshWorld();
+	}
+
+	static void FreshWorld()
+	{
 		foreach (string service in new[] { "FACEBOOK_GRAPH_FILE", "GOOGLE_PLAY_GAMES_FILE", "SWRVE_RESOURCES_FILE", "PLAYERPREFS_FILE" })
 			Environment.SetEnvironmentVariable(service, null);
 		EngineHost.Reset();
 		foreach (KeyValuePair<FieldInfo, object> f in startUp)
 			f.Key.SetValue(null, Fresh(f.Value));
+	}
+
+	// the game threw nothing the engine caught during the test
+	public void Dispose()
+	{
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// the rest of the test starts from a fresh world
+	protected void Again()
+	{
+		Dispose();
+		FreshWorld();
 	}
 
 	// a player who has played the tutorial, in a round that has begun

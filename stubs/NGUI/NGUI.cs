@@ -62,6 +62,12 @@ public class UIScrollView : MonoBehaviour { }
 public class UIToggle : MonoBehaviour
 {
 	public bool value;
+	public System.Action onChange;	// what the inspector's On Value Change list calls; NGUI calls it once as the toggle starts
+
+	void Start()
+	{
+		if (onChange != null) onChange();
+	}
 }
 
 public class UIProgressBar : MonoBehaviour

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop and the engine's static services.
 // The host's one entry point is EngineHost: Reset() starts a fresh world, RegisterScene() says what
 // each scene creates, LoadScene() loads one, Build() creates objects as a scene does (Awake after all
-// fields are set), and Step(dt) runs one frame: Start, triggers, Update, coroutines, then end-of-frame
+// fields are set), and Step(dt) runs one frame: routines that waited on a finished load, Start, triggers, Update, coroutines, then end-of-frame
 // destroys and level loads. Input is fed by the host through Input.SetTouches/SetMouse/SetKey.
 using System;
 using System.Collections;
@@ -84,6 +84,9 @@ namespace UnityEngine
 			frame++;
 			Time.Advance(dt);
 			Input.BeginFrame();
+			// a routine that waited on a level load goes on before the loaded objects start
+			foreach (Coroutine co in coroutines.ToArray())
+				if (co.LoadDone) co.Resume(frame);
 			foreach (Component c in LiveComponents())
 				if (c.enableSent && !c.started) Begin(c);
 			Physics.CheckTriggers();
@@ -338,6 +341,7 @@ namespace UnityEngine
 		internal bool done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+		internal bool LoadDone { get { return waitingOn is AsyncOperation && ((AsyncOperation)waitingOn).isDone; } }
 
 		bool Ready(int frame)
 		{
