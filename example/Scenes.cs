@@ -426,7 +426,8 @@ public static class Scenes
 		tutorial.tutorialPics = new GameObject[6];
 		for (int i = 0; i < 6; i++) tutorial.tutorialPics[i] = Inactive(Obj("TutorialPic" + i, tutorial.transform));
 		tutorial.banner.SetActive(false);
-		Fill(Add<MissionCompletePopup>("Mission Objective PopUp", hud.transform)).gameObject.AddComponent<TweenPosition>().enabled = false;
+		foreach (string popup in new[] { "Mission Objective PopUp", "Mission Complete PopUp" })
+			Fill(Add<MissionCompletePopup>(popup, hud.transform)).gameObject.AddComponent<TweenPosition>().enabled = false;
 		FloatingTextSpawner spawner = Add<FloatingTextSpawner>("FloatingTextSpawner", hud.transform);
 		spawner.ftPrefab = FloatingTextPrefab(spawner.transform);
 

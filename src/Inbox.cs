@@ -133,7 +133,7 @@ public class Inbox : MonoBehaviour {
 		Debug.Log("ACCEPTING REQUESTS");
 
 		for(int i = 0; i < currMessageRows.Length; i++){
-			if(currMessageRows[i].checkBox.value){
+			if(currMessageRows[i] != null && currMessageRows[i].checkBox.value){
 				Debug.Log("Taking action! Type: " + currMessageRows[i].actionType);
 				if(currMessageRows[i].actionType == mySocialHelper.fbDuplicatorMessage){
 					Debug.Log ("Responding to request for rental");

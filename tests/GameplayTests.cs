@@ -107,6 +107,12 @@ public class SortingTests : World
 		Lives lives = Camera.main.GetComponent<Lives>();
 		ConveyorObject item = NextItem();
 		string wrong = Scenes.Materials[(Array.IndexOf(Scenes.Materials, item.tag) + 1) % 4];
+		// a swipe that ends over a rebot with nothing grabbed readies nothing: an item then let go stays
+		Play.Drag(new Vector3(6, 2, 4), Above(wrong));
+		Play.Drag(item.transform.position, item.transform.position, 1);
+		Assert.True(item != null);
+		Assert.Equal(lives.maxnumLives, lives.numOfLives);
+
 		Play.Drag(item.transform.position, Above(wrong));
 		Assert.Equal(lives.maxnumLives - 1, lives.numOfLives);
 		Assert.Equal(0, Camera.main.GetComponent<Score>().GetCurrentScore());

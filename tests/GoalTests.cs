@@ -7,21 +7,15 @@ using Object = UnityEngine.Object;
 public class MissionTests : World
 {
 	[Fact]
-	public void ARoundsStatsCompleteTheMissionWhenTheNextRoundLoads()
+	public void MissionsCompleteDuringARoundAndTheUnlockedRareComesIntoIt()
 	{
 		SavedStats("LifetimePaperRecycle", 9);
 		InGame();
 		ConveyorObject paper = NextItem("Paper");
 		Play.Drag(paper.transform.position, Above("Paper"));
 		Assert.Equal(10, StatTracking.GetStat("LifetimePaperRecycle"));
-		Object.FindObjectOfType<UIController>().QuitToMenu();
-		Play.Until(() => GameObject.Find("MainMenuPanel") != null, 10);
-		Play.Frames(5);
-
-		GameObject.Find("MainMenuPanel").GetComponent<UIControls>().LoadMainGameplay();
-		Play.Until(() => GameObject.Find("ConveyorBelt") != null, 10);
-		Play.Frames(2);
 		Assert.Equal(1, PlayerPrefs.GetInt("NumCompletedMission"));
+		Assert.True(GameObject.Find("Mission Complete PopUp").GetComponent<TweenPosition>().enabled);
 		Assert.Equal(1.5f, PlayerPrefs.GetFloat("BaseMultiplier"));
 		Assert.Equal(1.5f, Camera.main.GetComponent<Score>().multiplier);
 		Assert.True(GameObject.Find("GoldenCan").GetComponent<BeltItem>().isUnlocked);
@@ -31,6 +25,16 @@ public class MissionTests : World
 		Play.Until(() => (rare = Array.Find(Items(), i => i.pointValue == 1000)) != null, 20);
 		Assert.Equal("Metal", rare.tag);
 		Assert.Same(GameObject.Find("RebotMetal").GetComponent<Rebot>().junkControl, rare.junkControl);
+
+		// the next mission, two rebots filled in one game, is checked in the next round
+		Object.FindObjectOfType<UIController>().QuitToMenu();
+		Play.Until(() => GameObject.Find("MainMenuPanel") != null, 10);
+		Play.Frames(5);
+		Play.PressPlay();
+		GameObject.Find("RebotPaper").GetComponent<Rebot>().junkControl.AddJunk(10);
+		Assert.Equal(1, PlayerPrefs.GetInt("NumCompletedMission"));
+		GameObject.Find("RebotGlass").GetComponent<Rebot>().junkControl.AddJunk(10);
+		Assert.Equal(2, PlayerPrefs.GetInt("NumCompletedMission"));
 	}
 
 	[Fact]

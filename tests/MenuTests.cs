@@ -109,6 +109,8 @@ public class UpgradeTests : MenuWorld
 	public void UpgradesBuyTheNextLevelWithCoinsUpToTheLast()
 	{
 		InMenu(4000);
+		PluginRow alchemy = Array.Find(store.pluginMan.allInstantiatedRows, r => r.pluginName == "Alchemy");
+		Assert.True(alchemy.upgradeDots.affordableBadge.gameObject.activeSelf);	// its price known as the menu opens
 		UpgradeDots capacity = store.rebotCapacityUpgradeDots;
 		Assert.Equal("500", capacity.priceLabel.text);
 		Assert.True(capacity.affordableBadge.gameObject.activeSelf);
@@ -128,7 +130,6 @@ public class UpgradeTests : MenuWorld
 		Assert.Equal(3, PlayerPrefs.GetInt("RobotCapacityLevel"));
 		Assert.Equal(500, PlayerPrefs.GetInt("NumCoins"));
 
-		PluginRow alchemy = Array.Find(store.pluginMan.allInstantiatedRows, r => r.pluginName == "Alchemy");
 		alchemy.upgradeDots.Upgrade();
 		Assert.Equal(0, PlayerPrefs.GetInt("AlchemyUpgradeLevel"));
 		Assert.True(controls.buyCashPanel.gameObject.activeSelf);
@@ -144,6 +145,7 @@ public class UpgradeTests : MenuWorld
 		Assert.True(MenuTutorialManager.isDoingRebotUpgradeTutorial());
 		store.rebotCapacityUpgradeDots.Upgrade();
 		Assert.True(MenuTutorialManager.isDoingRebotUpgradeTutorial());
+		Assert.False(store.rebotCapacityUpgradeDots.upgradeButton.isEnabled);	// the speed is to be upgraded next
 		store.rebotSpeedUpgradeDots.Upgrade();
 		Assert.False(MenuTutorialManager.isDoingRebotUpgradeTutorial());
 		Assert.Contains("tutorial.step_rebotupgrade", SwrveComponent.Instance.SDK.Sent);

@@ -54,6 +54,9 @@ public class SocialTests : World
 		Assert.Contains("social.coin_duplicator.accepted", sent);
 		Assert.Contains("social.coin_duplicator.gifted", sent);
 		Play.Frames(1);
+		inbox.AcceptRequests();	// the rows handled are gone
+		Assert.Equal(1, PlayerPrefs.GetInt("NumOwnedCoinDupes"));
+		Assert.Single(sent, e => e == "social.coin_duplicator.gifted");
 		controls.UpdateInboxCount();
 		Assert.False(controls.inboxButton.activeSelf);
 
@@ -112,7 +115,9 @@ public class AnalyticsTests : World
 		StatTracking.AddStat("UseGlove");
 		StatTracking.AddStat("AnyPurchase");
 		StatTracking.AddStat("OpenMysteryBox");
+		StatTracking.AddStat("AnyUpgradeCapacity");
 		swrve.SendGameplayEvents();
+		Assert.Contains("gameplay.Capacity_upgraded", sent);
 		Assert.Contains("gameplay.Glove_used", sent);
 		Assert.Contains("gameplay.AnyPurchase", sent);
 		Assert.Contains("OpenMysteryBox", sent);
@@ -151,7 +156,7 @@ public class AnalyticsTests : World
 public class CloudSaveTests : World
 {
 	[Fact]
-	public void OnAndroidTheCloudSlotLoadsIntoThePrefsAndEverySaveGoesBackToIt()
+	public void OnAndroidTheCloudSlotLoadsIntoThePrefsAndWhatIsSavedLoadsOnTheNextDevice()
 	{
 		string saved = "[{\"keyname\":\"NumCoins\",\"valuetype\":\"Int\",\"value\":300},{\"keyname\":\"NumHammers\",\"valuetype\":\"Int\",\"value\":7},{\"keyname\":\"Theme\",\"valuetype\":\"String\",\"value\":\"Space\"}]";
 		ServiceData("GOOGLE_PLAY_GAMES_FILE", "{ \"player\": { \"id\": \"g1\", \"name\": \"Ada\" }, \"cloud\": { \"0\": " + System.Text.Json.JsonSerializer.Serialize(saved) + " } }");
@@ -161,15 +166,15 @@ public class CloudSaveTests : World
 		Assert.True(CloudAccess.IsReady());
 		Assert.Equal(7, PlayerPrefs.GetInt("NumHammers"));
 		Assert.Equal("Space", PlayerPrefs.GetString("Theme"));
-
 		CloudAccess.SetInt("NumHammers", 9);
 		EngineHost.ApplicationPause(true);
-		string cloud = null;
-		GPGManager.loadCloudDataForKeySucceededEvent += (slot, data) => cloud = data;
-		PlayGameServices.loadCloudDataForKey(0, true);
-		List<Dictionary<string, object>> pairs = new List<Dictionary<string, object>>();
-		Assert.True(CloudAccess.JsonStringFullToStringKeyInfoDictionary(cloud, ref pairs));
-		Assert.Contains(pairs, p => (string)p["keyname"] == "NumHammers" && Convert.ToInt32(p["value"]) == 9);
+
+		Again();
+		Application.platform = RuntimePlatform.Android;
+		Play.ToMenu();
+		Assert.Equal(9, PlayerPrefs.GetInt("NumHammers"));
+		Assert.Equal(300, PlayerPrefs.GetInt("NumCoins"));
+		Assert.Equal("Space", PlayerPrefs.GetString("Theme"));
 		Assert.Contains("NumHammers,Int", PlayerPrefs.GetString("PrefKeyTypeList"));
 	}
 
@@ -186,15 +191,19 @@ public class CloudSaveTests : World
 	}
 
 	[Fact]
-	public void OnIPhoneEachKeyOfTheICloudListLoadsByItsType()
+	public void OnIPhoneWhatIsSavedToICloudLoadsOnTheNextDeviceByEachKeysType()
 	{
-		iCloudManager.instance.setString("PrefKeyTypeList", "NumCoins,Int:NumHammers,Int:BaseMultiplier,Float");
-		iCloudManager.instance.setString("NumCoins", "300");
-		iCloudManager.instance.setString("NumHammers", "4");
-		iCloudManager.instance.setString("BaseMultiplier", "2.5");
+		ServiceData("ICLOUD_FILE", "{}");
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		Play.ToMenu();
 		Assert.IsType<iOSCloudSave>(CloudSaveSystemManager.CloudHandler);
+		CloudAccess.SetInt("NumHammers", 4);
+		CloudAccess.SetFloat("BaseMultiplier", 2.5f);
+		EngineHost.ApplicationPause(true);
+
+		Again();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Play.ToMenu();
 		Assert.Equal(4, PlayerPrefs.GetInt("NumHammers"));
 		Assert.Equal(2.5f, PlayerPrefs.GetFloat("BaseMultiplier"));
 		Assert.Equal("Float", CloudAccess.GetKeyTypeStringForKey("BaseMultiplier"));

@@ -43,13 +43,13 @@ public abstract class World : IDisposable
 
 	protected World()
 	{
+		foreach (string service in new[] { "FACEBOOK_GRAPH_FILE", "GOOGLE_PLAY_GAMES_FILE", "ICLOUD_FILE", "SWRVE_RESOURCES_FILE", "PLAYERPREFS_FILE" })
+			Environment.SetEnvironmentVariable(service, null);
 		FreshWorld();
 	}
 
 	static void FreshWorld()
 	{
-		foreach (string service in new[] { "FACEBOOK_GRAPH_FILE", "GOOGLE_PLAY_GAMES_FILE", "SWRVE_RESOURCES_FILE", "PLAYERPREFS_FILE" })
-			Environment.SetEnvironmentVariable(service, null);
 		EngineHost.Reset();
 		foreach (KeyValuePair<FieldInfo, object> f in startUp)
 			f.Key.SetValue(null, Fresh(f.Value));
@@ -61,7 +61,7 @@ public abstract class World : IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// the rest of the test starts from a fresh world
+	// the rest of the test runs on a fresh device; the services keep their data
 	protected void Again()
 	{
 		Dispose();

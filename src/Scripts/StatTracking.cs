@@ -31,6 +31,7 @@ public class StatTracking
         if (SwrveMachine.singleton != null) {
             SwrveMachine.singleton.BuildGameplayEvents(key);
         }
+        CheckMissions();
     }
 
     public static void SetStat(string key, int value) {
@@ -43,6 +44,15 @@ public class StatTracking
             if (!onlyIfHigher || value > PlayerPrefs.GetInt(span + key)) {
                 CloudAccess.SetInt(span + key, value);
             }
+        }
+        CheckMissions();
+    }
+
+    // a changed stat may complete the current mission, in the menu or during a round
+    private static void CheckMissions() {
+        MissionCollection missions = UnityEngine.Object.FindObjectOfType<MissionCollection>();
+        if (missions != null) {
+            missions.CheckForCompletion();
         }
     }
 

@@ -106,7 +106,7 @@ public class SwrveMachine:MonoBehaviour
         else if (incomingEventName.Contains("Upgrade"))
         {
             //Add X upgraded
-            gameplayEvents.Add("gameplay." + incomingEventName.Substring(7) + "_upgraded");
+            gameplayEvents.Add("gameplay." + incomingEventName.Substring(incomingEventName.IndexOf("Upgrade") + 7) + "_upgraded");
         }
         else if (incomingEventName.Contains("Purchase") || incomingEventName.Contains("Equip"))
         {

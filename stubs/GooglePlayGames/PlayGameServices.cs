@@ -1,11 +1,11 @@
 // Stand-in for the Google Play Game Services plug-in for Unity (PlayGameServices, GPGManager, GPGScore,
 // GPGAchievementMetadata, GPGLeaderboardTimeScope), kept in memory. The player, the achievements and the
 // friends' leaderboard scores come from the JSON file that the GOOGLE_PLAY_GAMES_FILE setting names
-// (none: nobody can sign in):
+// (none: nobody can sign in), and the account's cloud slots are kept there, where the next device finds them:
 //   { "player": { "id": "g1", "name": "Ada" },
 //     "achievements": [ { "id": "CgkI...", "steps": 5 }, ... ],
 //     "scores": [ { "leaderboard": "main", "player": "g2", "name": "Bob", "value": 500 }, ... ],
-//     "cloud": { "0": "what the player saved in slot 0 on another device" } }
+//     "cloud": { "0": "what the player saved in slot 0" } }
 // Events are raised at once, during the call that causes them.
 using System;
 using System.Collections.Generic;
@@ -159,7 +159,14 @@ public static class PlayGameServices
 
 	public static void setStateData(string data, int key)
 	{
-		if (signedIn) cloud[key] = data;
+		if (!signedIn) return;
+		cloud[key] = data;
+		string file = Environment.GetEnvironmentVariable("GOOGLE_PLAY_GAMES_FILE");
+		Dictionary<string, object> account = (Dictionary<string, object>)MiniJson.Deserialize(File.ReadAllText(file));
+		Dictionary<string, object> slots = new Dictionary<string, object>();
+		foreach (KeyValuePair<int, string> slot in cloud) slots[slot.Key.ToString()] = slot.Value;
+		account["cloud"] = slots;
+		File.WriteAllText(file, MiniJson.Serialize(account));
 	}
 
 	public static void loadCloudDataForKey(int key, bool useRemoteDataForConflictResolution)

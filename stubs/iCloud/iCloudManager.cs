@@ -1,10 +1,12 @@
-// Stand-in for the iCloud key-value store plug-in for Unity (iCloudManager, iCloudData, CEvent): an
-// in-memory store that raises its events at once: `initialized` (or `initFailed` when no iCloud account is
-// signed in) to each listener as it registers, the store being ready from the start; `dataChanged` when
-// another device changes a value; `dataReceived` for each requested key.
+// Stand-in for the iCloud key-value store plug-in for Unity (iCloudManager, iCloudData, CEvent): the account's
+// store is the JSON object of strings in the file that the ICLOUD_FILE setting names, so that what one device
+// saves another one reads (no setting: no iCloud account is signed in). It raises its events at once:
+// `initialized` (or `initFailed` without an account) to each listener as it registers, the store being ready
+// from the start; `dataReceived` for each requested key. Nothing here changes the store from another device.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 public class CEvent
@@ -28,29 +30,32 @@ public class iCloudManager
 	public static iCloudManager instance { get { return single ?? (single = new iCloudManager()); } }
 	static iCloudManager() { EngineHost.Resetting += () => single = null; }
 
+	readonly string file = Environment.GetEnvironmentVariable("ICLOUD_FILE");
 	readonly Dictionary<string, string> store = new Dictionary<string, string>();
+	bool accountAvailable { get { return !string.IsNullOrEmpty(file); } }
 
-	/// <summary>Host: whether an iCloud account is signed in on the device.</summary>
-	public bool accountAvailable = true;
+	iCloudManager()
+	{
+		if (accountAvailable && File.Exists(file))
+			foreach (KeyValuePair<string, object> kv in (Dictionary<string, object>)MiniJson.Deserialize(File.ReadAllText(file)))
+				store[kv.Key] = (string)kv.Value;
+	}
 
 	public event Action dataChanged;
 	public event Action<CEvent> dataReceived;
 	public event Action initialized { add { if (accountAvailable) value(); } remove { } }
 	public event Action initFailed { add { if (!accountAvailable) value(); } remove { } }
 
-	public void setString(string key, string value) { store[key] = value; }
+	public void setString(string key, string value)
+	{
+		store[key] = value;
+		if (accountAvailable) File.WriteAllText(file, MiniJson.Serialize(store));
+	}
 
 	public void requestDataForKey(string key)
 	{
 		string value;
 		store.TryGetValue(key, out value);
 		if (dataReceived != null) dataReceived(new CEvent("DATA_RECEIVE", new iCloudData { key = key, stringValue = value }));
-	}
-
-	/// <summary>Host: a value written by another device; the store tells its listeners.</summary>
-	public void ChangeFromAnotherDevice(string key, string value)
-	{
-		store[key] = value;
-		if (dataChanged != null) dataChanged();
 	}
 }

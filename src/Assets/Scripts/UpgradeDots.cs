@@ -62,6 +62,7 @@ public class UpgradeDots : MonoBehaviour
 		CloudAccess.SetInt("NumCoins", PlayerPrefs.GetInt("NumCoins") - price);
 		CloudAccess.SetInt(upgradeType, Level() + 1);
 		SwrveMachine.singleton.SendPurchaseEvent(upgradeType, "Coins", price, 1);
+		UpdateDots();
 
 		StatTracking.AddStat("AnyUpgrade");
 		if (upgradeType == "RobotCapacityLevel")
@@ -94,7 +95,6 @@ public class UpgradeDots : MonoBehaviour
 			StatTracking.SetStat("AnyUpgradeLevel", Level(), true);
 		}
 
-		UpdateDots();
 		menu.GetComponent<StoreManager>().UpdateLabels();
 	}
 
@@ -110,6 +110,7 @@ public class UpgradeDots : MonoBehaviour
 			priceLabel.text = IsMaxLevel() ? "MAX" : prices[level].ToString();
 		}
 		upgradeButton.isEnabled = !IsMaxLevel();
+		checkAffordableBadge();
 	}
 
 	public void checkAffordableBadge()

@@ -312,6 +312,12 @@ public class Combo : MonoBehaviour
 
     public void ReadyToScore(bool correctBin, Rebot rebot)
     {
+        //an empty combo readies nothing
+        if (IsClear())
+        {
+            return;
+        }
+
         //prevent scoring a combo when the bin is full
         if (correctBin == true)
         {

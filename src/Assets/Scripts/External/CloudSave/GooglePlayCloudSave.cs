@@ -29,6 +29,7 @@ public class GooglePlayCloudSave : CloudSaveBase
 		List <Dictionary <string,object>> savedInfoPairList = new List<Dictionary<string,object>>();
 		bool result = CloudAccess.JsonStringFullToStringKeyInfoDictionary(jsonString, ref savedInfoPairList);
 		Debug.Log("GooglePlayCloudSave::LoadFromCloudSaveString - result:" + result + " dict count:" + savedInfoPairList.Count);
+		Dictionary<string, CloudAccess.KeyInfo> cloudKeyTypeList = new Dictionary<string, CloudAccess.KeyInfo>();
 		
 		foreach(Dictionary <string,object> infoContainer in savedInfoPairList)
 		{
@@ -36,6 +37,7 @@ public class GooglePlayCloudSave : CloudSaveBase
 			string keyname = infoContainer[CloudAccess.jsonkeynameKey] as string;
 			string valueType = infoContainer[CloudAccess.jsonvaluetypeKey] as string;
 			object value = infoContainer[CloudAccess.jsonvalueKey];
+			cloudKeyTypeList[keyname] = new CloudAccess.KeyInfo(valueType, false);
 			
 			Debug.Log("(" + keyname + ") valueTypeStr:("+valueType+") valueObj type:" + value.GetType() + "(" + value + ")");
 			
@@ -64,6 +66,7 @@ public class GooglePlayCloudSave : CloudSaveBase
 				break;
 			}
 		}
+		CloudAccess.MergeWithMainPrefKeyTypeList(cloudKeyTypeList);	// the loaded keys are saved again with the rest
 		
 		LoadingStatus = ECloudLoad.SyncSuccess;
 		bFinishedLoading = true;

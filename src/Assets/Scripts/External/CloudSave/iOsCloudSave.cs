@@ -62,6 +62,22 @@ public class iOSCloudSave : CloudSaveBase
 		}
 
 		iCloudManager.instance.setString("PrefKeyTypeList", prefsListString);
+		// each listed key's value, in the form OnDataReceive reads it back
+		foreach(KeyValuePair<string, CloudAccess.KeyInfo> kvp in keysToSaveDict)
+		{
+			switch(kvp.Value.type)
+			{
+				case "Int":
+					iCloudManager.instance.setString(kvp.Key, PlayerPrefs.GetInt(kvp.Key).ToString());
+					break;
+				case "Float":
+					iCloudManager.instance.setString(kvp.Key, PlayerPrefs.GetFloat(kvp.Key).ToString(System.Globalization.CultureInfo.InvariantCulture));
+					break;
+				case "String":
+					iCloudManager.instance.setString(kvp.Key, PlayerPrefs.GetString(kvp.Key));
+					break;
+			}
+		}
 		// Save local the keytype list
 		PlayerPrefs.SetString("PrefKeyTypeList", prefsListString);
 	}
