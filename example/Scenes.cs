@@ -146,6 +146,7 @@ public static class Scenes
 		Obj("EG_Controller", null, typeof(Animator));
 
 		GameObject panel = Obj("MainMenuPanel", null);
+		Fill(Add<DailyChallengeManager>("DailyChallengeManager", panel.transform));	// the day is counted before the panel shows it
 		UIControls controls = panel.AddComponent<UIControls>();
 		StoreManager store = panel.AddComponent<StoreManager>();
 		controls.storeMan = store;
@@ -161,7 +162,7 @@ public static class Scenes
 		controls.safePanel = Inactive(Obj("SafePanel", panel.transform, typeof(SafeUI)));
 		Fill(controls.safePanel.GetComponent<SafeUI>());
 		controls.buyCashPanel = Inactive(Obj("BuyCashPanel", panel.transform, typeof(UIPanel))).GetComponent<UIPanel>();
-		controls.themesPanel = Inactive(Obj("ThemesPanel", panel.transform, typeof(UIPanel))).GetComponent<UIPanel>();
+		controls.themesPanel = Obj("ThemesPanel", panel.transform, typeof(UIPanel)).GetComponent<UIPanel>();
 		controls.paymentStatusPanel = Obj("PaymentStatus", panel.transform, typeof(PaymentStatusUI));
 		store.paymentStatusUI = Fill(controls.paymentStatusPanel.GetComponent<PaymentStatusUI>());
 		foreach (string slide in new[] { "cashButton", "mainMenuBottomButtons", "homeButton", "gloveButton", "multiplier", "leftItems", "rightItems" })
@@ -174,7 +175,7 @@ public static class Scenes
 		controls.leftItems = GameObject.Find("leftItems").AddComponent<UIWidget>();
 		controls.rightItems = GameObject.Find("rightItems").AddComponent<UIWidget>();
 		Fill(controls);
-		foreach (GameObject hidden in new[] { controls.missionsPanel, controls.lavaBombPanel, controls.pluginsPanel, controls.storePanel, controls.friendsPanel, controls.dailyChallengePanel, controls.achievementsPanel, controls.settingsPanel, controls.inboxPanel, controls.creditsWindow })
+		foreach (GameObject hidden in new[] { controls.lavaBombPanel, controls.settingsPanel, controls.inboxPanel, controls.creditsWindow })
 			hidden.SetActive(false);
 
 		store.pluginMan = BuildPluginShop(panel.transform, store);
@@ -225,10 +226,15 @@ public static class Scenes
 	// each panel slides in when its section opens it
 	static void BuildSections(UIControls controls)
 	{
-		GameObject boosts = Inactive(Obj("BoostsPanel", controls.transform));
+		GameObject boosts = Obj("BoostsPanel", controls.transform);
 		GameObject[] panels = { controls.pluginsPanel, controls.storePanel, boosts, controls.themesPanel.gameObject, controls.friendsPanel,
 			controls.missionsPanel, controls.dailyChallengePanel, controls.achievementsPanel };
-		foreach (GameObject p in panels) p.AddComponent<TweenPosition>().enabled = false;
+		foreach (GameObject p in panels)
+		{
+			TweenPosition slide = p.AddComponent<TweenPosition>();
+			slide.enabled = false;
+			slide.from = p.transform.localPosition = new Vector3(0, -2000, 0);	// below the screen until its section slides it in
+		}
 		controls.lairSection = Section("LairSection", controls, panels);
 		controls.friendsSection = Section("FriendsSection", controls, panels);
 		controls.goalsSection = Section("GoalsSection", controls, panels);
@@ -281,9 +287,8 @@ public static class Scenes
 		Fill(gallery);
 
 		GameObject challenge = controls.dailyChallengePanel;
-		DailyChallengeManager manager = Fill(Add<DailyChallengeManager>("DailyChallengeManager", challenge.transform.parent));
 		DailyChallengeUI ui = challenge.AddComponent<DailyChallengeUI>();
-		ui.dcm = manager;
+		ui.dcm = controls.GetComponentInChildren<DailyChallengeManager>();
 		ui.todayBadges = new UISprite[5];
 		ui.completedCheckmarks = new UISprite[5];
 		ui.dailyChallengeBadges = new DCBadge[5];
@@ -326,19 +331,22 @@ public static class Scenes
 		return Fill(dots);
 	}
 
-	public static readonly string[] ActivePlugins = { "Alchemy", "TWE", "Levitator", "FlashBundler" };
+	// every plugin, the four active ones first
+	static readonly string[] PluginNames = { "Alchemy", "TWE", "Levitator", "FlashBundler", "Xray", "OilBGone", "MuckConverter", "Mysterioso", "TrashStacker", "SavingThrow", "TrickleCharger", "SafetyBot", "LifeSaver", "Hammerize" };
 
-	// the plugin shop's rows are made from the collection when it starts
+	// the plugin shop's rows are made from the collection when it starts, Alchemy's first, where the plugin
+	// tutorial's hand points; the shop sells the plugins it has prefixes for
 	static PluginManager BuildPluginShop(Transform parent, StoreManager store)
 	{
 		PluginManager shop = Add<PluginManager>("PluginManager", parent);
 		shop.storeMan = store;
 		shop.pluginCollection = Add<PluginCollection>("PluginCollection", shop.transform);
-		shop.pluginCollection.plugins = new Plugin[shop.pluginPrefixes.Length];
-		for (int i = 0; i < shop.pluginPrefixes.Length; i++)
+		string[] sold = Array.FindAll(PluginNames, name => Array.IndexOf(shop.pluginPrefixes, name) >= 0);
+		shop.pluginCollection.plugins = new Plugin[sold.Length];
+		for (int i = 0; i < sold.Length; i++)
 		{
-			Plugin plugin = shop.pluginCollection.plugins[i] = Add<Plugin>(shop.pluginPrefixes[i], shop.pluginCollection.transform);
-			plugin.myPluginType = Array.IndexOf(ActivePlugins, plugin.name) >= 0 ? Plugin.pluginType.Active : Plugin.pluginType.Passive;
+			Plugin plugin = shop.pluginCollection.plugins[i] = Add<Plugin>(sold[i], shop.pluginCollection.transform);
+			plugin.myPluginType = i < 4 ? Plugin.pluginType.Active : Plugin.pluginType.Passive;
 			plugin.coinPrice = 1000 + 500 * i;
 			plugin.pluginNameKey = plugin.name.ToUpper();
 			plugin.pluginDescriptionKey = plugin.name.ToUpper() + "_DESC";
@@ -347,7 +355,7 @@ public static class Scenes
 			plugin.upgradeType = plugin.name + "UpgradeLevel";
 			plugin.upgradePriceList = new[] { 1000, 2500, 5000 };
 		}
-		shop.greyOuts = new UISprite[shop.pluginPrefixes.Length / 3];
+		shop.greyOuts = new UISprite[(sold.Length - 3) / 3];	// a lock over each full section after the first
 		shop.activeRowPrefab = PluginRowPrefab("ActiveRow", shop.transform, PluginRow.pluginType.Active);
 		shop.passiveRowPrefab = PluginRowPrefab("PassiveRow", shop.transform, PluginRow.pluginType.Passive);
 		shop.sectionDividerPrefab = Fill(Add<SectionDivider>("SectionDivider", shop.transform));
@@ -441,7 +449,7 @@ public static class Scenes
 		conveyor.speedCurves = new[] { new ConveyorBelt.SpeedCurve { curve = Line(0.3f, 1f) } };
 		Obj("BeltTexture", belt.transform, typeof(MeshRenderer), typeof(UVscroll));
 		GameObject floor = Obj("Floor", null, typeof(TriggerDestroy));
-		Box(floor, new Vector3(60, 1, 60), "Default").isTrigger = true;
+		Box(floor, new Vector3(60, 1, 600), "Default").isTrigger = true;	// long enough for items thrown off at head-start speed
 		floor.transform.position = new Vector3(0, -4, 0);
 		foreach (float x in new[] { -9f, 9f })
 		{
@@ -495,7 +503,7 @@ public static class Scenes
 		generator.transform.position = new Vector3(0, 1, 10);
 		generator.belt = conveyor;
 		generator.tutUI = tutorial;
-		generator.itemCount = 4;
+		generator.itemCount = 5;	// the type slots take the four materials and trash
 		generator.gloveBombCountLabel = ui.gloveCountLabel;
 		generator.items = new GameObject[11];
 		generator.stackedItems = new GameObject[4];
@@ -530,6 +538,7 @@ public static class Scenes
 		uiCam.GetComponent<Pause>().pauseButton = Box(pauseButton, new Vector3(1, 1, 1), "UI");
 		pauseButton.transform.localPosition = new Vector3(0, 0, 1);
 		generator.patternCollection = Patterns("PatternCollection", ObjectPattern.PatternDifficulty.Easy);
+		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Easy, 6, 0, 7);
 		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Coins, 9, 9, 9);
 		SpecialPattern(generator.patternCollection, ObjectPattern.PatternDifficulty.Rare, 8);
 		generator.tutorialPatternCollection = Patterns("TutorialPatternCollection", ObjectPattern.PatternDifficulty.VeryEasy);
@@ -542,6 +551,7 @@ public static class Scenes
 	{
 		GameObject battery = Pickup(ItemPrefab("DailyChallenge", 1, combo, null), "NumDailyChallengeBatteries");
 		GameObject box = ItemPrefab("MysteryBox", 1, combo, null);
+		box.GetComponent<ConveyorObject>().objectType = ConveyorObject.CO_Type.Pickup;	// no plugin turns it into another item
 		MysteryBox mystery = box.AddComponent<MysteryBox>();
 		mystery.UIcam = mystery.hudCam = ui.UICam;
 		mystery.uiController = ui;
@@ -554,6 +564,7 @@ public static class Scenes
 		generator.items[6] = box;
 		generator.items[7] = Pickup(ItemPrefab("Safe", 1, combo, null), "NumSafes");
 		generator.items[8] = ItemPrefab("Rare", 1, combo, null);
+		generator.items[8].GetComponent<ConveyorObject>().objectType = ConveyorObject.CO_Type.Rare;
 		RareHelper rare = generator.items[8].AddComponent<RareHelper>();
 		rare.assignableBins = new RareHelper.BinAssignment[4];
 		for (int i = 0; i < 4; i++)
@@ -577,6 +588,7 @@ public static class Scenes
 	static GameObject Pickup(GameObject item, string prefKey)
 	{
 		item.AddComponent<Pickup>().PP_name = prefKey;
+		item.GetComponent<ConveyorObject>().objectType = ConveyorObject.CO_Type.Pickup;
 		return item;
 	}
 
@@ -736,7 +748,7 @@ public static class Scenes
 		socket.nguiChargeBar.onChange += sound.PlayChargeUpSound;
 		socket.nguiChargeBar.onChange += bar.UpdateColor;
 
-		string[] names = { "Alchemy", "TWE", "Levitator", "FlashBundler", "Xray", "OilBGone", "MuckConverter", "Mysterioso", "TrashStacker", "SavingThrow", "TrickleCharger", "SafetyBot", "LifeSaver", "Hammerize" };
+		string[] names = PluginNames;
 		socket.Plugins = new GameObject[names.Length];
 		MysteryBox box = generator.items[6].GetComponent<MysteryBox>();
 		for (int i = 0; i < names.Length; i++)
@@ -838,7 +850,7 @@ public static class Scenes
 		return zone;
 	}
 
-	// coins for a coin run, a rare item when one must come
+	// an item between a mystery box and a safe, coins for a coin run, a rare item when one must come
 	static void SpecialPattern(GameObject collection, ObjectPattern.PatternDifficulty difficulty, params int[] slots)
 	{
 		ObjectPattern pattern = Add<ObjectPattern>(difficulty + "Pattern", collection.transform);

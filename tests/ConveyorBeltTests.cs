@@ -37,5 +37,7 @@ public class ConveyorBeltTests : World
 		Play.Frames(10);
 		Assert.Equal(belt.headStartSpeed, belt.GetSpeed(), 1);
 		Assert.True(BinSuction.binIsSucking);
+		Play.Frames(300);
+		Assert.DoesNotContain(Object.FindObjectsOfType<ConveyorObject>(), i => i.transform.position.y < -4.5f);	// the floor caught what flew off
 	}
 }

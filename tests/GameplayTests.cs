@@ -19,7 +19,7 @@ public class GenerationTests : World
 		foreach (ConveyorObject item in items)
 		{
 			Assert.Same(generator.transform, item.transform.parent);
-			Assert.Contains(item.tag, Scenes.Materials);
+			Assert.Contains(generator.items, i => i.CompareTag(item.tag));
 			Assert.InRange(item.transform.position.x, -0.61f, 0.61f);
 			Assert.InRange(item.transform.position.y, 0.5f, 1.1f);
 		}
@@ -53,7 +53,7 @@ public class GenerationTests : World
 		InGame();
 		Generator generator = Object.FindObjectOfType<Generator>();
 		ConveyorObject item = NextItem(), next = null;
-		Play.Until(() => (next = Array.Find(Items(), i => i != item)) != null, 10);
+		Play.Until(() => (next = Array.Find(Items(), i => i != item && Array.IndexOf(Scenes.Materials, i.tag) >= 0)) != null, 10);
 		int own = Array.IndexOf(Scenes.Materials, item.tag), other = (own + 1) % 4;
 		generator.ReplaceObject(item.transform, own);
 		Play.Frames(1);
@@ -77,10 +77,9 @@ public class SortingTests : World
 	{
 		InGame();
 		Score score = Camera.main.GetComponent<Score>();
-		ConveyorObject first = NextItem();
+		ConveyorObject[] pair = TwoOfAKind();
+		ConveyorObject first = pair[0], second = pair[1];
 		string kind = first.tag;
-		ConveyorObject second = null;
-		Play.Until(() => (second = Array.Find(Items(), i => i != first && i.CompareTag(kind) && i.transform.position.y < 1.5f)) != null, 20);
 
 		Play.Touch(TouchPhase.Began, first.transform.position);
 		Assert.True(first.IsGrabbed());
@@ -124,10 +123,9 @@ public class SortingTests : World
 	{
 		InGame();
 		Combo combo = Object.FindObjectOfType<Combo>();
-		ConveyorObject first = NextItem();
-		ConveyorObject second = null, other = null;
-		Play.Until(() => (second = Array.Find(Items(), i => i != first && i.CompareTag(first.tag) && i.transform.position.y < 1.5f)) != null
-			&& (other = Array.Find(Items(), i => !i.CompareTag(first.tag) && i.transform.position.y < 1.5f)) != null, 30);
+		ConveyorObject[] pair = TwoOfAKind();
+		ConveyorObject first = pair[0], second = pair[1], other = null;
+		Play.Until(() => (other = Array.Find(Items(), i => !i.CompareTag(first.tag) && i.transform.position.y < 1.5f)) != null, 30);
 		Play.Touch(TouchPhase.Began, first.transform.position);
 		Play.Touch(TouchPhase.Moved, second.transform.position);
 		Assert.Equal(2, combo.GetCountForPointMultiplier());

@@ -25,6 +25,9 @@ public class MissionTests : World
 		Play.Until(() => (rare = Array.Find(Items(), i => i.pointValue == 1000)) != null, 20);
 		Assert.Equal("Metal", rare.tag);
 		Assert.Same(GameObject.Find("RebotMetal").GetComponent<Rebot>().junkControl, rare.junkControl);
+		Play.Until(() => rare.transform.position.z < 6, 10);
+		Play.Drag(rare.transform.position, Above("Metal"));
+		Assert.Equal(1, StatTracking.GetStat("GameRareMetalRecycle"));
 
 		// the next mission, two rebots filled in one game, is checked in the next round
 		Object.FindObjectOfType<UIController>().QuitToMenu();
@@ -121,8 +124,6 @@ public class DailyChallengeTests : World
 		Assert.Matches(@"^\d\d:\d\d:\d\d$", manager.countdownClock.text);
 
 		UIControls controls = GameObject.Find("MainMenuPanel").GetComponent<UIControls>();
-		NGUITools.SetActive(controls.dailyChallengePanel, true);
-		Play.Frames(1);
 		DailyChallengeUI ui = controls.dailyChallengePanel.GetComponent<DailyChallengeUI>();
 		Assert.Equal("Collect 5 more batteries:", ui.collectMoreLabel.text);
 		Assert.Equal("500", ui.rewardAmountLabels[1].text);
@@ -173,6 +174,7 @@ public class AchievementTests : World
 		Assert.Equal(3, PlayGameServices.getAllAchievementMetadata()[0].completedSteps);
 
 		UIControls controls = GameObject.Find("MainMenuPanel").GetComponent<UIControls>();
+		GameObject.Find("Camera").GetComponent<MenuCameraMove>().TriggerMenu();	// the menu shows its options: the rows are made again
 		controls.OpenAchievementsDialog();
 		Play.Frames(2);
 		AchievementRow row = controls.achievementsPanel.GetComponentInChildren<AchievementRow>();

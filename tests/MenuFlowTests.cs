@@ -19,11 +19,12 @@ public class NavigationTests : MenuWorld
 		Play.Frames(40);
 		Assert.True(plugins.enabled);	// sliding in
 		Assert.True(controls.lairSection.bottomButtons.GetComponent<TweenPosition>().enabled);
+		Play.Frames(30);
+		Assert.Equal(0f, controls.pluginsPanel.transform.localPosition.y, 3);	// open
 
-		TweenPosition missions = controls.missionsPanel.GetComponent<TweenPosition>();
 		controls.OpenGoals();
 		Play.Frames(40);
-		Assert.True(missions.enabled);
+		Assert.Equal(0f, controls.missionsPanel.transform.localPosition.y, 3);
 		controls.goalsSection.OpenDailyChallenge();
 		Assert.True(controls.dailyChallengePanel.GetComponent<TweenPosition>().enabled);
 		Assert.False(controls.goalsSection.dcButton.enabled);
@@ -43,7 +44,7 @@ public class NavigationTests : MenuWorld
 
 		controls.OpenLair();
 		Play.Frames(40);
-		Assert.True(controls.lairSection.boostsPanel.GetComponent<TweenPosition>().enabled);
+		Assert.Equal(0f, controls.lairSection.boostsPanel.transform.localPosition.y, 3);
 		Assert.Equal(1000, PlayerPrefs.GetInt("NumCoins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("AddedCoins"));
 		Assert.True(hands.upgradeCapacityHand.activeSelf && hands.upgradeSpeedHand.activeSelf);
@@ -128,12 +129,12 @@ public class SceneFlowTests : World
 		Assert.Null(GameObject.Find("SceneLoader"));
 		Assert.Equal(1f, Time.timeScale);
 
-		LoadScene.Load(1, false, false);
+		LoadScene.Load(0, false, false);
 		Play.Frames(3);
 		Assert.True(stays == null);
 		Assert.NotNull(GameObject.Find("Plugin Helper"));
-		Assert.NotNull(GameObject.Find("MainMenuPanel"));
 		Assert.Null(GameObject.Find("ConveyorBelt"));
+		Play.Until(() => GameObject.Find("MainMenuPanel") != null, 10);
 	}
 
 	[Fact]

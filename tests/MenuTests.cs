@@ -58,15 +58,20 @@ public class PluginShopTests : MenuWorld
 	[Fact]
 	public void BoughtPluginsFillTheFreeSlotsThenAReplacementIsAskedFor()
 	{
-		InMenu(20000);
+		InMenu(60000);
 		PluginManager shop = store.pluginMan;
 		Assert.Equal(shop.pluginPrefixes.Length, shop.allInstantiatedRows.Length);
 		Assert.Equal(5, shop.sectionDividers.Length);
 		PluginRow alchemy = Row(shop, "Alchemy"), xray = Row(shop, "Xray"), stacker = Row(shop, "TrashStacker");
+		MenuTutorialManager.StartPurchaseActivePluginTutorial();
+		Play.Frames(1);
+		MenuTutorialManager.MadeItToLair();
+		Assert.True(alchemy.activePurchaseHand.activeSelf);	// the tutorial's hand on the plugin it asks for
 
 		alchemy.OnClick();
 		Assert.Equal(1, PlayerPrefs.GetInt("AlchemyIsUnlocked"));
-		Assert.Equal(20000 - alchemy.coinPrice, PlayerPrefs.GetInt("NumCoins"));
+		Assert.Equal(60000 - alchemy.coinPrice, PlayerPrefs.GetInt("NumCoins"));
+		Assert.False(MenuTutorialManager.isDoingPurchaseActivePluginTutorial());
 		Assert.Equal("Alchemy", PlayerPrefs.GetString("LeftPlugin"));
 		Assert.Equal(1, StatTracking.GetStat("GameActivePurchase"));
 		xray.OnClick();
@@ -85,6 +90,12 @@ public class PluginShopTests : MenuWorld
 		shop.SwapPlugins();
 		Assert.Equal("Xray", PlayerPrefs.GetString("LeftPlugin"));
 		Assert.Equal("TrashStacker", PlayerPrefs.GetString("RightPlugin"));
+
+		// every plugin can be bought, and then no section is locked
+		foreach (PluginRow row in shop.allInstantiatedRows)
+			if (row.isPurchaseable) row.OnClick();
+		Assert.All(shop.pluginPrefixes, p => Assert.Equal(1, PlayerPrefs.GetInt(p + "IsUnlocked")));
+		Assert.All(shop.greyOuts, lockOverlay => Assert.False(lockOverlay.gameObject.activeSelf));
 	}
 
 	static PluginRow Row(PluginManager shop, string plugin)

@@ -11,7 +11,7 @@ public class MysteryBoxTests : World
 	{
 		InGame();
 		BoxesHold("DoubleMultiplier");
-		GameObject box = Spawn(6);
+		GameObject box = NextItem("MysteryBox").gameObject;	// one that the round brings
 		Play.Touch(TouchPhase.Began, box.transform.position);
 		Play.Touch(TouchPhase.Ended, box.transform.position);
 		Assert.True(box == null);
@@ -138,13 +138,14 @@ public class PowerGloveTests : World
 		InGame();
 		NextItem();
 		Play.Frames(100);	// the boosts are gone
-		ConveyorObject[] items = Items();
+		ConveyorObject[] items = Array.FindAll(Items(), i => !i.CompareTag("MysteryBox"));	// the glove leaves boxes be
+		int scoring = Array.FindAll(items, i => i.objectType != ConveyorObject.CO_Type.Pickup).Length;
 		Assert.NotEmpty(items);
 		Tap(new Vector3(-1.5f, 0, -6));
 		Tap(new Vector3(-1.5f, 0, -6));
 		Play.Frames(20);
 		Assert.All(items, i => Assert.True(i == null));
-		Assert.Equal(items.Length * 100 / 4, Camera.main.GetComponent<Score>().GetCurrentScore());
+		Assert.Equal(scoring * 100 / 4, Camera.main.GetComponent<Score>().GetCurrentScore());
 		Assert.Equal(1, PlayerPrefs.GetInt("NumGloveBombs"));
 		Assert.Equal(1, StatTracking.GetStat("GameUseGlove"));
 	}
@@ -177,9 +178,8 @@ public class PickupTests : World
 		PlayerPrefs.SetString("DateLastPlayed", DateTime.Now.ToBinary().ToString());
 		PlayerPrefs.SetString("LastCompletedDailyChallengeDay", DateTime.Now.AddDays(-1).ToBinary().ToString());
 		InGame();
-		foreach (int slot in new[] { 9, 7, 10 })
+		foreach (GameObject pickup in new[] { NextItem("Safe").gameObject, Spawn(9, 1.2f), Spawn(10, 1) })	// a safe that the round brings
 		{
-			GameObject pickup = Spawn(slot, 3 - slot / 5f);
 			Play.Touch(TouchPhase.Began, pickup.transform.position);
 			Play.Touch(TouchPhase.Ended, pickup.transform.position);
 		}

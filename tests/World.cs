@@ -101,13 +101,30 @@ public abstract class World : IDisposable
 		return UnityEngine.Object.FindObjectOfType<Generator>().GetComponentsInChildren<ConveyorObject>();
 	}
 
-	// the first item on the belt, once the generator has made one that is well on its way
+	// the first item of a material (of this one if named) on the belt, once the generator has made one that is well on its way
 	protected static ConveyorObject NextItem(string material = null)
 	{
 		ConveyorObject found = null;
 		Play.Until(() => (found = System.Array.Find(Items(), i => i.transform.position.z < 8 && i.transform.position.y < 1.5f
-			&& (material == null || i.CompareTag(material)))) != null, 30);
+			&& (material == null ? Array.IndexOf(Scenes.Materials, i.tag) >= 0 : i.CompareTag(material)))) != null, 30);
 		return found;
+	}
+
+	// two items of one material on the belt at once
+	protected static ConveyorObject[] TwoOfAKind()
+	{
+		ConveyorObject[] pair = null;
+		Play.Until(() =>
+		{
+			ConveyorObject[] onBelt = Array.FindAll(Items(), i => Array.IndexOf(Scenes.Materials, i.tag) >= 0 && i.transform.position.y < 1.5f);
+			foreach (ConveyorObject a in onBelt)
+			{
+				ConveyorObject b = Array.Find(onBelt, i => i != a && i.CompareTag(a.tag));
+				if (b != null) pair = new[] { a, b };
+			}
+			return pair != null;
+		}, 30);
+		return pair;
 	}
 
 	// an item of the generator's slot put on the belt, as the generator does
