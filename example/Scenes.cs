@@ -531,7 +531,7 @@ public static class Scenes
 		theme.themes = new[] { new ThemeController.GameTheme { name = "Space", changes = new[] {
 			new ThemeController.GameTheme.ThemeChange { type = ThemeController.GameTheme.ThemeChange.changeType.ChangeTexture, objectToChange = belt.transform.Find("BeltTexture").gameObject, newTexture = new Texture2D(4, 4) },
 			new ThemeController.GameTheme.ThemeChange { type = ThemeController.GameTheme.ThemeChange.changeType.EnableGameObject, objectToChange = Inactive(Obj("Stars", belt.transform)) } } } };
-		NextFriendScoreUI next = Fill(Add<NextFriendScoreUI>("NextFriendScore", hud.transform));
+		Fill(Add<NextFriendScoreUI>("NextFriendScore", hud.transform));
 		Obj("HighScoreToBeat", hud.transform, typeof(ScoreToSocial)).GetComponent<ScoreToSocial>().socialPic = Obj("SocialPic", hud.transform);
 		uiCam.gameObject.AddComponent<Pause>().pauseScreen = ui.pausePanel;
 		GameObject pauseButton = Obj("PauseButton", uiCam.transform);

@@ -221,7 +221,12 @@ public class LivesTests : World
 	[Fact]
 	public void ItemsFallingOffTheBeltCostLivesThenTheRecoveryCountdownEndsTheRound()
 	{
+		PlayerPrefs.SetInt("NumCoins", 0);
+		PlayerPrefs.SetInt("NumGloveBombs", 1);
 		InGame();
+		NextItem();
+		Play.Frames(100);	// the boosts are gone
+		for (int tap = 0; tap < 4; tap++) Play.Touch(tap % 2 == 0 ? TouchPhase.Began : TouchPhase.Ended, new Vector3(-1.5f, 0, -6));	// the power glove
 		Lives lives = Camera.main.GetComponent<Lives>();
 		UIController hud = GameObject.Find("HUD Panel").GetComponent<UIController>();
 		HeartControl hearts = Object.FindObjectOfType<HeartControl>();
@@ -237,6 +242,8 @@ public class LivesTests : World
 		Assert.Equal(1, PlayerPrefs.GetInt("ShowScoreScreen"));
 		Assert.True(PlayerPrefs.GetInt("LastPlayTime") > 0);
 		Assert.Contains("gameplay.finished", string.Join(",", SwrveComponent.Instance.SDK.Sent));
+		Assert.Contains("gameplay.Glove_used", SwrveComponent.Instance.SDK.Sent);	// the round's gameplay events
+		Assert.True(PlayerPrefs.HasKey("LifetimeRecycledReported"));	// the achievements' progress
 		Play.Until(() => GameObject.Find("MainMenuPanel") != null && GameObject.Find("ConveyorBelt") == null, 10);
 	}
 

@@ -69,11 +69,8 @@ public class StatTracking
         ClearStats("Mission");
     }
 
-    // a round starts with the gameplay scene; days, weeks and months end with the calendar
+    // days, weeks and months end with the calendar (the missions clear a round's stats as it loads)
     public static void CheckToClearStats(int level) {
-        if (level == 2) {
-            ClearStats("Game");
-        }
         DateTime lastCleared = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(lastClearedKey, "0")));
         DateTime today = DateTime.Today;
         if (lastCleared.Date != today) {

@@ -20,7 +20,6 @@ public class GPGScore
 	public string playerId;
 	public string displayName;
 	public long value;
-	public override string ToString() { return displayName + ": " + value + " on " + leaderboardId; }
 }
 
 public class GPGAchievementMetadata
@@ -33,7 +32,6 @@ public class GPGAchievementMetadata
 public static class GPGManager
 {
 	public static event Action<string> authenticationSucceededEvent;
-	public static event Action<string> authenticationFailedEvent;
 	public static event Action<List<GPGScore>> loadScoresSucceededEvent;
 	public static event Action<int, string> loadCloudDataForKeySucceededEvent;
 	public static event Action<string> loadCloudDataForKeyFailedEvent;
@@ -42,13 +40,12 @@ public static class GPGManager
 	{
 		EngineHost.Resetting += () =>
 		{
-			authenticationSucceededEvent = null; authenticationFailedEvent = null; loadScoresSucceededEvent = null;
+			authenticationSucceededEvent = null; loadScoresSucceededEvent = null;
 			loadCloudDataForKeySucceededEvent = null; loadCloudDataForKeyFailedEvent = null;
 		};
 	}
 
 	internal static void SignedIn(string id) { if (authenticationSucceededEvent != null) authenticationSucceededEvent(id); }
-	internal static void SignInFailed(string error) { if (authenticationFailedEvent != null) authenticationFailedEvent(error); }
 	internal static void ScoresLoaded(List<GPGScore> scores) { if (loadScoresSucceededEvent != null) loadScoresSucceededEvent(scores); }
 	internal static void CloudLoaded(int key, string data) { if (loadCloudDataForKeySucceededEvent != null) loadCloudDataForKeySucceededEvent(key, data); }
 	internal static void CloudLoadFailed(string error) { if (loadCloudDataForKeyFailedEvent != null) loadCloudDataForKeyFailedEvent(error); }
@@ -105,7 +102,6 @@ public static class PlayGameServices
 		Load();
 		signedIn = playerId != null;
 		if (signedIn) GPGManager.SignedIn(playerId);
-		else GPGManager.SignInFailed("no Google Play account to sign in with");
 	}
 	public static bool isSignedIn() { return signedIn; }
 	public static void showAchievements() { }

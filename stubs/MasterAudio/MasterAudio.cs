@@ -1,5 +1,5 @@
 // Stand-in for Master Audio (Dark Tonic's audio plug-in for Unity). It plays nothing: it keeps what was
-// played and stopped, the playlist and whether it is paused, and the muted buses, for settings to read back.
+// played, the playlist and whether it is paused, and the muted buses, for settings to read back.
 // The game's files call it both with and without `using DarkTonic.MasterAudio;`.
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,27 +13,25 @@ namespace DarkTonic.MasterAudio
 public class MasterAudio : MonoBehaviour
 {
 	public static readonly List<string> Played = new List<string>();
-	public static readonly HashSet<string> Playing = new HashSet<string>();
 	public static readonly HashSet<string> MutedBuses = new HashSet<string>();
 	public static string PlaylistName = "";
 	public static bool PlaylistPaused;
 
 	static MasterAudio()
 	{
-		EngineHost.Resetting += () => { Played.Clear(); Playing.Clear(); MutedBuses.Clear(); PlaylistName = ""; PlaylistPaused = false; };
+		EngineHost.Resetting += () => { Played.Clear(); MutedBuses.Clear(); PlaylistName = ""; PlaylistPaused = false; };
 	}
 
 	public static void PlaySound(string sound, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
 	{
 		Played.Add(sound);
-		Playing.Add(sound);
 	}
 	public static bool PlaySoundAndForget(string sound, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
 	{
 		Played.Add(sound);
 		return true;
 	}
-	public static void StopAllOfSound(string sound) { Playing.Remove(sound); }
+	public static void StopAllOfSound(string sound) { }
 	public static void ChangePlaylistByName(string playlistName, bool playFirstClip)
 	{
 		PlaylistName = playlistName;

@@ -99,7 +99,6 @@ public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
 	public float delay;
-	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 
@@ -123,10 +122,10 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float now = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+		float now = Time.realtimeSinceStartup;
 		if (startAt < 0) startAt = now + delay;
 		if (now < startAt) return;
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		factor = Mathf.Clamp01(factor + direction * (duration > 0 ? delta / duration : 1f));
 		Sample(factor);
 		if ((direction > 0 && factor >= 1f) || (direction < 0 && factor <= 0f))

@@ -47,7 +47,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return EngineHost.FindAll(type).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return EngineHost.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
 	}
 
@@ -158,8 +157,6 @@ namespace UnityEngine
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { EngineHost.Send(this, method, value, options); }
 		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options)
 		{
 			List<GameObject> tree = new List<GameObject>();
@@ -171,18 +168,11 @@ namespace UnityEngine
 				Debug.LogError("BroadcastMessage " + method + " has no receiver!");
 		}
 
-		// active objects only, by name or by a path of names from a root
+		// active objects only, by name
 		public static GameObject Find(string name)
 		{
-			string[] path = name.Trim('/').Split('/');
 			foreach (GameObject g in EngineHost.LiveObjects())
-			{
-				if (!g.activeInHierarchy || g.name != path[path.Length - 1]) continue;
-				Transform t = g.transform;
-				int i = path.Length - 1;
-				while (i > 0 && t.parent != null && t.parent.name == path[i - 1]) { t = t.parent; i--; }
-				if (i == 0 && (!name.StartsWith("/") || t.parent == null)) return g;
-			}
+				if (g.activeInHierarchy && g.name == name) return g;
 			return null;
 		}
 	}
@@ -198,13 +188,9 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
@@ -214,9 +200,6 @@ namespace UnityEngine
 		public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
 		public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method) { owner.BroadcastMessage(method); }
-		public void BroadcastMessage(string method, object value) { owner.BroadcastMessage(method, value); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) { owner.BroadcastMessage(method, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -256,7 +239,6 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position, scale = lossyScale;
@@ -280,17 +262,8 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (string part in path.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-		public Transform FindChild(string path) { return Find(path); }
+		public Transform Find(string name) { return children.Find(c => c.name == name); }
+		public Transform FindChild(string name) { return Find(name); }
 
 		public Vector3 lossyScale
 		{
@@ -308,9 +281,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -319,9 +289,7 @@ namespace UnityEngine
 			return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
 		public void Translate(Vector3 d, Space relativeTo) { position += relativeTo == Space.World ? d : TransformDirection(d); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 point) { rotation = Quaternion.LookRotation(point - position); }
 	}
 

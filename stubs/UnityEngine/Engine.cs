@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop and the engine's static services.
 // The host's one entry point is EngineHost: Reset() starts a fresh world, RegisterScene() says what
-// each scene creates, LoadScene() loads one, Build() creates objects as a scene does (Awake after all
-// fields are set), and Step(dt) runs one frame: routines that waited on a finished load, Start, triggers, Update, coroutines, then end-of-frame
-// destroys and level loads. Input is fed by the host through Input.SetTouches/SetMouse/SetKey.
+// each scene creates, LoadScene() loads one, and Step(dt) runs one frame: routines that waited on a
+// finished load, Start, triggers, Update, coroutines, then end-of-frame destroys and level loads.
+// Input is fed by the host through Input.SetTouches/SetMouse/SetKey.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,7 +51,7 @@ namespace UnityEngine
 			scenes.RemoveAll(s => s.index == index);
 			scenes.Add(new Scene { index = index, name = name, build = build });
 		}
-		public static void RegisterResource(string path, Object obj) { resources[path] = obj; }
+		internal static void RegisterResource(string path, Object obj) { resources[path] = obj; }
 
 		/// <summary>Makes an object a prefab: kept out of the world (no messages, not found, kept across loads); its copies are live.</summary>
 		public static GameObject Prefab(GameObject g)
@@ -65,8 +65,8 @@ namespace UnityEngine
 		/// <summary>Loads a registered scene now (the host's first scene; the game's own loads wait for the frame's end).</summary>
 		public static void LoadScene(int index) { Load(scenes.Find(s => s.index == index), false); }
 
-		/// <summary>Creates objects as a scene load does: Awake and OnEnable run once the builder has set every field.</summary>
-		public static void Build(Action build)
+		// creates objects as a scene load does: Awake and OnEnable run once the builder has set every field
+		internal static void Build(Action build)
 		{
 			building++;
 			try { build(); }
@@ -104,7 +104,7 @@ namespace UnityEngine
 
 		/// <summary>Sends OnApplicationPause(paused) to every script, as the device does when the app leaves or returns.</summary>
 		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
-		public static void ApplicationQuit() { SendToAll("OnApplicationQuit", null); }
+		internal static void ApplicationQuit() { SendToAll("OnApplicationQuit", null); }
 
 		static void Begin(Component c)
 		{
@@ -328,7 +328,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -466,11 +465,8 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { EngineHost.RequestLoad(index, false); }
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(int index) { EngineHost.RequestLoad(index, true); }
-		public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, true); }
 		public static AsyncOperation LoadLevelAsync(int index) { return EngineHost.RequestLoad(index, false); }
-		public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.RequestLoad(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return EngineHost.RequestLoad(index, true); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineHost.RequestLoad(name, true); }
 		public static void Quit()
 		{
 			if (quitRequested) return;
@@ -503,7 +499,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
@@ -533,7 +528,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// the game's Resources folder ships beside the build; a host may register objects (prefabs) by path.
+		// the game's Resources folder ships beside the build; what was loaded is kept by path.
 		// Art did not come along: a .prefab file there stands for a blank model.
 		public static Object Load(string path)
 		{
@@ -555,14 +550,10 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Host: echo Log and LogWarning to the console (errors always go to stderr).</summary>
-		public static bool echo;
-		public static void Log(object message) { if (echo) Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { if (echo) Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		// Log and LogWarning print nothing; errors go to stderr
+		public static void Log(object message) { }
+		public static void LogWarning(object message) { }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e)
 		{
 			EngineHost.Exceptions.Add(e);

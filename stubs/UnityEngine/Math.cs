@@ -184,7 +184,6 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Floor(float v) { return (float)Math.Floor(v); }
 		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
-		public static float Ceil(float v) { return (float)Math.Ceiling(v); }
 		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
 		public static int RoundToInt(float v) { return (int)Math.Round(v); }
 		public static float Sin(float v) { return (float)Math.Sin(v); }
@@ -197,7 +196,6 @@ namespace UnityEngine
 		static System.Random rng = new System.Random(0);
 		// the host seeds the world (EngineHost.Reset)
 		public static int seed { set { rng = new System.Random(value); } }
-		public static float value { get { return (float)rng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	}

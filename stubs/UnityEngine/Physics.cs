@@ -29,12 +29,7 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public Collider collider { get; internal set; }
-		public CharacterController controller { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Vector3 moveDirection { get; internal set; }
-		public Transform transform { get { return collider.transform; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get; internal set; }
 	}
 
 	// the capsule is kept as its bounding box
@@ -44,7 +39,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 		public bool detectCollisions = true;
-		public bool isGrounded { get; private set; }
 
 		public override Bounds bounds
 		{
@@ -59,7 +53,6 @@ namespace UnityEngine
 		// moves along y, then x, then z, each stopped where it would enter a solid box
 		public void Move(Vector3 motion)
 		{
-			isGrounded = false;
 			List<Collider> hits = new List<Collider>();
 			for (int axis = 1; axis != 3; axis = axis == 1 ? 0 : axis == 0 ? 2 : 3)
 			{
@@ -78,14 +71,13 @@ namespace UnityEngine
 					if (gap < -1e-4f || gap >= Math.Abs(d)) continue;
 					d = Math.Sign(d) * Math.Max(0, gap);
 					if (!hits.Contains(c)) hits.Add(c);
-					if (axis == 1 && motion.y < 0) isGrounded = true;
 				}
 				Vector3 step = Vector3.zero;
 				step[axis] = d;
 				transform.position += step;
 			}
 			foreach (Collider c in hits)
-				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = c, controller = this, point = c.bounds.center, moveDirection = motion.normalized }, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { transform = c.transform }, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -102,13 +94,10 @@ namespace UnityEngine
 			return all;
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Cast(ray, 0, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Cast(ray, 0, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { return Cast(ray, 0, out hit, distance, layerMask); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Cast(ray, 0, out h, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit h; return Cast(ray, 0, out h, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return Cast(new Ray(origin, direction), 0, out hit, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Cast(new Ray(origin, direction), 0, out h, distance, layerMask); }
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float distance, int layerMask) { return Cast(ray, radius, out hit, distance, layerMask); }
 
 		// nearest box on the mask that the ray (grown by the sphere's radius) meets within the distance

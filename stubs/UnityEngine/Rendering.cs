@@ -168,7 +168,6 @@ namespace UnityEngine
 	{
 		public string defaultState = "Base Layer.Idle";
 		public float stateLength = 1f;
-		public float speed = 1f;
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 		string state;
@@ -207,6 +206,6 @@ namespace UnityEngine
 		{
 			return new AnimatorStateInfo { fullName = State, normalizedTime = time / stateLength };
 		}
-		void Update() { time += Time.deltaTime * speed; }
+		void Update() { time += Time.deltaTime; }
 	}
 }

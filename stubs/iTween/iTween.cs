@@ -12,7 +12,7 @@ public class iTween : MonoBehaviour
 
 	Kind kind;
 	Hashtable args;
-	float time = 1f, delay, elapsed;
+	float time = 1f, elapsed;
 	EaseType ease = EaseType.easeOutQuad;
 	float fromValue, toValue;
 	Vector3 from, to;
@@ -26,7 +26,6 @@ public class iTween : MonoBehaviour
 
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, Kind.Value, args); }
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, Kind.Move, args); }
-	public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
 	public static void MoveBy(GameObject target, Hashtable args) { Launch(target, Kind.Move, args); }
 	public static void MoveBy(GameObject target, Vector3 amount, float time) { MoveBy(target, Hash("amount", amount, "time", time)); }
 	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, Kind.Scale, args); }
@@ -39,7 +38,6 @@ public class iTween : MonoBehaviour
 		t.kind = kind;
 		t.args = args;
 		if (args.ContainsKey("time")) t.time = System.Convert.ToSingle(args["time"]);
-		if (args.ContainsKey("delay")) t.delay = System.Convert.ToSingle(args["delay"]);
 		if (args.ContainsKey("easetype"))
 			t.ease = args["easetype"] is EaseType ? (EaseType)args["easetype"] : (EaseType)System.Enum.Parse(typeof(EaseType), args["easetype"].ToString());
 		else if (kind == Kind.Shake)
@@ -63,7 +61,7 @@ public class iTween : MonoBehaviour
 					to = from + tr.TransformDirection(amount);
 				}
 				else
-					to = args["position"] is Transform ? ((Transform)args["position"]).position : (Vector3)args["position"];
+					to = (Vector3)args["position"];
 				break;
 			case Kind.Scale:
 				from = tr.localScale;
@@ -78,7 +76,6 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (elapsed == 0 && delay > 0) { delay -= Time.deltaTime; if (delay > 0) return; }
 		if (elapsed == 0) Begin();
 		elapsed += Time.deltaTime;
 		float p = time > 0 ? Mathf.Clamp01(elapsed / time) : 1f, e = Ease(p);
@@ -87,7 +84,7 @@ public class iTween : MonoBehaviour
 			case Kind.Value:
 				float v = fromValue + (toValue - fromValue) * e;
 				if (args.ContainsKey("onupdate"))
-					Target("onupdatetarget").SendMessage((string)args["onupdate"], v, SendMessageOptions.DontRequireReceiver);
+					SendMessage((string)args["onupdate"], v, SendMessageOptions.DontRequireReceiver);
 				break;
 			case Kind.Move: transform.position = from + (to - from) * e; break;
 			case Kind.Scale: transform.localScale = from + (to - from) * e; break;
@@ -99,10 +96,8 @@ public class iTween : MonoBehaviour
 		if (p < 1f) return;
 		Destroy(this);
 		if (args.ContainsKey("oncomplete"))
-			Target("oncompletetarget").SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+			(args.ContainsKey("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject).SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
 	}
-
-	GameObject Target(string key) { return args.ContainsKey(key) && args[key] is GameObject ? (GameObject)args[key] : gameObject; }
 
 	float Ease(float p)
 	{

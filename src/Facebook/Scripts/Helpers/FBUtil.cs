@@ -4,14 +4,8 @@ using Facebook.MiniJSON;
 // Builds the Graph paths the game asks for and reads what the Graph answers.
 public static class FBUtil {
 
-	public static string GetPictureURL(string facebookID, int? width = null, int? height = null) {
-		string url = "/" + facebookID + "/picture";
-		string query = width != null ? "&width=" + width : "";
-		query += height != null ? "&height=" + height : "";
-		if (query != "") {
-			url += "?" + query.Substring(1);
-		}
-		return url;
+	public static string GetPictureURL(string facebookID, int width, int height) {
+		return "/" + facebookID + "/picture?width=" + width + "&height=" + height;
 	}
 
 	// the player's friends, each as first_name and id
