@@ -101,7 +101,7 @@ public abstract class World : IDisposable
 		return UnityEngine.Object.FindObjectOfType<Generator>().GetComponentsInChildren<ConveyorObject>();
 	}
 
-	// the first item of a material (of this one if named) on the belt, once the generator has made one that is well on its way
+	// the first item of a material (or with the tag named) on the belt, once the generator has made one that is well on its way
 	protected static ConveyorObject NextItem(string material = null)
 	{
 		ConveyorObject found = null;

@@ -156,16 +156,14 @@ namespace UnityEngine
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { EngineHost.Send(this, method, value, options); }
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
+		public void BroadcastMessage(string method)
 		{
 			List<GameObject> tree = new List<GameObject>();
 			CollectTree(tree);
 			bool any = false;
 			foreach (GameObject g in tree)
-				if (g.activeInHierarchy) any |= EngineHost.Send(g, method, value, SendMessageOptions.DontRequireReceiver);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + method + " has no receiver!");
+				if (g.activeInHierarchy) any |= EngineHost.Send(g, method, null, SendMessageOptions.DontRequireReceiver);
+			if (!any) Debug.LogError("BroadcastMessage " + method + " has no receiver!");
 		}
 
 		// active objects only, by name
