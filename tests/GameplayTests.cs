@@ -53,7 +53,7 @@ public class GenerationTests : World
 		InGame();
 		Generator generator = Object.FindObjectOfType<Generator>();
 		ConveyorObject item = NextItem(), next = null;
-		Play.Until(() => (next = Array.Find(Items(), i => i != item && Array.IndexOf(Scenes.Materials, i.tag) >= 0)) != null, 10);
+		Play.Until(() => (next = Array.Find(Items(), i => i != item && OfAMaterial(i))) != null, 10);
 		int own = Array.IndexOf(Scenes.Materials, item.tag), other = (own + 1) % 4;
 		generator.ReplaceObject(item.transform, own);
 		Play.Frames(1);

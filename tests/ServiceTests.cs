@@ -155,13 +155,18 @@ public class AnalyticsTests : World
 // J25: cloud save.
 public class CloudSaveTests : World
 {
+	static void MenuOn(RuntimePlatform device)
+	{
+		Application.platform = device;
+		Play.ToMenu();
+	}
+
 	[Fact]
 	public void OnAndroidTheCloudSlotLoadsIntoThePrefsAndWhatIsSavedLoadsOnTheNextDevice()
 	{
 		string saved = "[{\"keyname\":\"NumCoins\",\"valuetype\":\"Int\",\"value\":300},{\"keyname\":\"NumHammers\",\"valuetype\":\"Int\",\"value\":7},{\"keyname\":\"Theme\",\"valuetype\":\"String\",\"value\":\"Space\"}]";
 		ServiceData("GOOGLE_PLAY_GAMES_FILE", "{ \"player\": { \"id\": \"g1\", \"name\": \"Ada\" }, \"cloud\": { \"0\": " + System.Text.Json.JsonSerializer.Serialize(saved) + " } }");
-		Application.platform = RuntimePlatform.Android;
-		Play.ToMenu();
+		MenuOn(RuntimePlatform.Android);
 		Assert.IsType<GooglePlayCloudSave>(CloudSaveSystemManager.CloudHandler);
 		Assert.True(CloudAccess.IsReady());
 		Assert.Equal(7, PlayerPrefs.GetInt("NumHammers"));
@@ -170,8 +175,7 @@ public class CloudSaveTests : World
 		EngineHost.ApplicationPause(true);
 
 		Again();
-		Application.platform = RuntimePlatform.Android;
-		Play.ToMenu();
+		MenuOn(RuntimePlatform.Android);
 		Assert.Equal(9, PlayerPrefs.GetInt("NumHammers"));
 		Assert.Equal(300, PlayerPrefs.GetInt("NumCoins"));
 		Assert.Equal("Space", PlayerPrefs.GetString("Theme"));
@@ -194,16 +198,14 @@ public class CloudSaveTests : World
 	public void OnIPhoneWhatIsSavedToICloudLoadsOnTheNextDeviceByEachKeysType()
 	{
 		ServiceData("ICLOUD_FILE", "{}");
-		Application.platform = RuntimePlatform.IPhonePlayer;
-		Play.ToMenu();
+		MenuOn(RuntimePlatform.IPhonePlayer);
 		Assert.IsType<iOSCloudSave>(CloudSaveSystemManager.CloudHandler);
 		CloudAccess.SetInt("NumHammers", 4);
 		CloudAccess.SetFloat("BaseMultiplier", 2.5f);
 		EngineHost.ApplicationPause(true);
 
 		Again();
-		Application.platform = RuntimePlatform.IPhonePlayer;
-		Play.ToMenu();
+		MenuOn(RuntimePlatform.IPhonePlayer);
 		Assert.Equal(4, PlayerPrefs.GetInt("NumHammers"));
 		Assert.Equal(2.5f, PlayerPrefs.GetFloat("BaseMultiplier"));
 		Assert.Equal("Float", CloudAccess.GetKeyTypeStringForKey("BaseMultiplier"));

@@ -101,12 +101,18 @@ public abstract class World : IDisposable
 		return UnityEngine.Object.FindObjectOfType<Generator>().GetComponentsInChildren<ConveyorObject>();
 	}
 
+	// an item that goes into a rebot of its material
+	protected static bool OfAMaterial(ConveyorObject item)
+	{
+		return Array.IndexOf(Scenes.Materials, item.tag) >= 0;
+	}
+
 	// the first item of a material (or with the tag named) on the belt, once the generator has made one that is well on its way
 	protected static ConveyorObject NextItem(string material = null)
 	{
 		ConveyorObject found = null;
 		Play.Until(() => (found = System.Array.Find(Items(), i => i.transform.position.z < 8 && i.transform.position.y < 1.5f
-			&& (material == null ? Array.IndexOf(Scenes.Materials, i.tag) >= 0 : i.CompareTag(material)))) != null, 30);
+			&& (material == null ? OfAMaterial(i) : i.CompareTag(material)))) != null, 30);
 		return found;
 	}
 
@@ -116,13 +122,17 @@ public abstract class World : IDisposable
 		ConveyorObject[] pair = null;
 		Play.Until(() =>
 		{
-			ConveyorObject[] onBelt = Array.FindAll(Items(), i => Array.IndexOf(Scenes.Materials, i.tag) >= 0 && i.transform.position.y < 1.5f);
+			ConveyorObject[] onBelt = Array.FindAll(Items(), i => OfAMaterial(i) && i.transform.position.y < 1.5f);
 			foreach (ConveyorObject a in onBelt)
 			{
 				ConveyorObject b = Array.Find(onBelt, i => i != a && i.CompareTag(a.tag));
-				if (b != null) pair = new[] { a, b };
+				if (b != null)
+				{
+					pair = new[] { a, b };
+					return true;
+				}
 			}
-			return pair != null;
+			return false;
 		}, 30);
 		return pair;
 	}
