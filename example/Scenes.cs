@@ -681,6 +681,7 @@ public static class Scenes
 		GameObject bin = Obj("Bin", body.transform);
 		Box(bin, new Vector3(3, 2, 3), "Bins").center = new Vector3(0, 1, 0);
 		rebot.binSuction = Add<BinSuction>("Suction", body.transform);
+		rebot.binSuction.transform.localPosition = new Vector3(-Math.Sign(spot.x), 0, 0);	// 1 toward the belt, so its reach covers every lane
 		rebot.binSuction.energyBar = Add<ProgressBar>("EnergyBar", body.transform);
 		rebot.activeBinParticles = (ParticleSystem)Leaf(typeof(ParticleSystem), "ActiveBinParticles", body.transform);
 

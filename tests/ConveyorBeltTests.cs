@@ -32,12 +32,19 @@ public class ConveyorBeltTests : World
 		Assert.Equal(4f, belt.totalGameTime, 1);
 		Assert.Equal(Expected(), belt.GetSpeed(), 3);
 
-		// a head start races the belt and turns the rebots' suction on
+		// a head start races the belt and turns the rebots' suction on: the bins take every item in every lane,
+		// only trash flies off onto the floor, and the belt is back on its curve at the end
+		Lives lives = Camera.main.GetComponent<Lives>();
+		Assert.Equal(lives.maxnumLives, lives.numOfLives);
 		belt.SetHeadStart();
 		Play.Frames(10);
 		Assert.Equal(belt.headStartSpeed, belt.GetSpeed(), 1);
 		Assert.True(BinSuction.binIsSucking);
-		Play.Frames(300);
+		Play.Frames(210);
+		Assert.False(ConveyorBelt.headStartOn);
+		Assert.Equal(Expected(), belt.GetSpeed(), 3);
+		Assert.Equal(lives.maxnumLives, lives.numOfLives);
+		Assert.True(StatTracking.GetStat("GameRecycled") > 0);
 		Assert.DoesNotContain(Object.FindObjectsOfType<ConveyorObject>(), i => i.transform.position.y < -4.5f);	// the floor caught what flew off
 	}
 }
