@@ -92,7 +92,7 @@ public static class Play
 	public static int SortItems(int count, float seconds)
 	{
 		int sorted = 0;
-		for (float t = 0; sorted < count && t < seconds && !Lives.isGameOver; t += Frame)
+		for (float start = Time.realtimeSinceStartup; sorted < count && Time.realtimeSinceStartup - start < seconds && !Lives.isGameOver; )
 		{
 			ConveyorObject next = null;
 			foreach (ConveyorObject item in UnityEngine.Object.FindObjectsOfType<ConveyorObject>())

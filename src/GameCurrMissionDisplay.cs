@@ -30,7 +30,7 @@ public class GameCurrMissionDisplay : MonoBehaviour {
 		if(reward3DModel != null)
 			if (isUnlocked)
 			{
-				float newY = reward3DModel.transform.localEulerAngles.y + rotateRate * 0.01f;
+				float newY = reward3DModel.transform.localEulerAngles.y + rotateRate * Time.unscaledDeltaTime;
 				reward3DModel.transform.localEulerAngles = new Vector3(0,newY, 60); 
 			}
 	}

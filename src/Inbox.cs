@@ -100,7 +100,9 @@ public class Inbox : MonoBehaviour {
 		checkAllToggle.value = !checkAllToggle.value;
 
 		for(int i = 0; i < currMessageRows.Length; i++){
-			currMessageRows[i].checkBox.value = checkAllToggle.value;
+			if(currMessageRows[i] != null){
+				currMessageRows[i].checkBox.value = checkAllToggle.value;
+			}
 		}
 	}
 

@@ -129,7 +129,7 @@ public class UIController : MonoBehaviour {
 		}
 		else {
 			Debug.Log("Changing Playlist to gameplaylist");
-			MasterAudio.ChangePlaylistByName( "GamePlaylist", true );
+			MasterAudio.ChangePlaylistByName( "GamePlaylist", PlayerPrefs.GetInt("MusicEnabled") == 1 );
 			MasterAudio.UnmuteBus( "SFX" );
 
 			PlayerPrefs.SetInt("SFXEnabled", 1);

@@ -85,7 +85,7 @@ public class UIControls : MonoBehaviour {
 			
 			//And change audio to be score screen playlist
 			Debug.Log("Playing score screen playlist");
-			if (PlayerPrefs.GetInt("MusicEnabled",0) == 1) {
+			if (PlayerPrefs.GetInt("MusicEnabled",1) == 1) {
 				MasterAudio.ChangePlaylistByName("ScoreScreen", true);
 			}
 			else {

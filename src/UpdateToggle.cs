@@ -10,7 +10,7 @@ public class UpdateToggle : MonoBehaviour {
 		
 		Debug.Log("Start() in UpdateToggle");
 		
-	  	if (PlayerPrefs.GetInt("MusicEnabled", 0) == 1) {
+	  	if (PlayerPrefs.GetInt("MusicEnabled", 1) == 1) {
 			myToggle.value = false;
 		}
 		else {

@@ -97,6 +97,11 @@ public class SortingTests : World
 		Assert.Equal(2, StatTracking.GetStat("Game" + kind + "Recycle"));
 		Assert.Equal(2, StatTracking.GetStat("Game" + kind + "MaxCombo"));
 		Assert.Equal(0.2f, GameObject.Find("Rebot" + kind).GetComponent<Rebot>().junkControl.myBotScreenUI.progressBar.value, 3);
+
+		// a multiplier of 1.3, whose float lies just below it, counts and shows as 1.3
+		score.multiplier = 1.3f;
+		Assert.Equal(130, score.AddScore(100));
+		Assert.Equal("x1.3", score.nguiMultiplierLabel.text);
 	}
 
 	[Fact]

@@ -63,6 +63,7 @@ public class HudTests : World
 		hud.ToggleSFX();
 		Assert.DoesNotContain("SFX", MasterAudio.MutedBuses);
 		Assert.Equal(1, PlayerPrefs.GetInt("SFXEnabled"));
+		Assert.True(MasterAudio.PlaylistPaused);	// the sounds back on leave the music off
 	}
 
 	[Fact]
@@ -81,6 +82,18 @@ public class HudTests : World
 		Assert.Equal(4, ((Texture2D)GameObject.Find("BeltTexture").renderer.materials[0].mainTexture).width);
 		Assert.Equal("+1000", GameObject.Find("HighScoreToBeat").GetComponent<TextMesh>().text);
 		Assert.Null(GameObject.Find("NextFriendScore"));	// no friends' scores to chase
+
+		// an override wins over the saved theme, even when the saved one comes first
+		GameObject night = new GameObject("Night");
+		night.SetActive(false);
+		ThemeController themes = new GameObject("Themes").AddComponent<ThemeController>();
+		themes.themes = new[] { Object.FindObjectOfType<ThemeController>().themes[0], new ThemeController.GameTheme { name = "Night", changes = new[] {
+			new ThemeController.GameTheme.ThemeChange { type = ThemeController.GameTheme.ThemeChange.changeType.EnableGameObject, objectToChange = night } } } };
+		themes.themeOverride = "Night";
+		GameObject.Find("Stars").SetActive(false);
+		Play.Frames(1);
+		Assert.True(night.activeSelf);
+		Assert.Null(GameObject.Find("Stars"));
 	}
 
 	[Fact]

@@ -82,6 +82,10 @@ public class ActivePluginTests : PluginWorld
 	{
 		ConveyorPlugin flash = Equip("FlashBundler");
 		Vector3 lever = flash.transform.position;
+		Play.Drag(lever, lever + Vector3.right * 2, 1);
+		Assert.Equal(0.25f, flash.charge, 3);
+		Play.Drag(lever - Vector3.right * 0.5f, lever - Vector3.right * 0.55f, 1);	// a later touch that barely moves
+		Assert.Equal(0.25f, flash.charge, 3);
 		Play.Touch(TouchPhase.Began, lever);
 		for (int swipe = 0; swipe < 4; swipe++)
 			Play.Touch(TouchPhase.Moved, lever + Vector3.right * (swipe % 2 == 0 ? 2 : -2));
@@ -102,6 +106,11 @@ public class ActivePluginTests : PluginWorld
 	{
 		ConveyorPlugin alchemy = Equip("Alchemy");
 		Vector3 wheel = alchemy.transform.position;
+		Play.Drag(wheel + new Vector3(0.9f, 0, 0), wheel + new Vector3(0, 0, 0.9f));	// a quarter turn
+		float charge = alchemy.charge;
+		Assert.True(charge > 0);
+		Tap(wheel - new Vector3(0.9f, 0, 0));	// a new touch further round turns nothing
+		Assert.Equal(charge, alchemy.charge);
 		Play.Touch(TouchPhase.Began, wheel);
 		for (int step = 0; step <= 12 * 5; step++)
 		{
@@ -126,7 +135,7 @@ public class PassivePluginTests : PluginWorld
 	[Fact]
 	public void TheLifeSaverAddsAHeart()
 	{
-		Equip("LifeSaver");
+		ConveyorPlugin lifeSaver = Equip("LifeSaver");
 		Lives lives = Camera.main.GetComponent<Lives>();
 		Assert.Equal(3, lives.maxnumLives);
 		Play.Frames(60);
@@ -134,6 +143,10 @@ public class PassivePluginTests : PluginWorld
 		Assert.Equal(4, lives.numOfLives);
 		Assert.Equal(1, StatTracking.GetStat("LifetimePassiveUse"));
 		Assert.Equal(1, StatTracking.GetStat("GamePassivePlayWith"));	// counted as the round began, not cleared after
+
+		Object.Destroy(lifeSaver.gameObject);	// its idle sparkle goes with it
+		Play.Frames(1);
+		Assert.DoesNotContain(ParticlePlayer.instance.particlesStarted, p => p != null && p.name.StartsWith("CFXM_Plugin_Lifesaver_idle"));
 	}
 
 	[Fact]

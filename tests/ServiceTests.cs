@@ -84,7 +84,7 @@ public class SocialTests : World
 		Assert.Equal(2, SocialHelper.singleton.friends.Count);
 		SocialHelper.singleton.InviteFBFriends();
 		SocialHelper.singleton.RequestCoinDuplicator();
-		Assert.Equal(2, SwrveComponent.Instance.SDK.Sent.FindAll(e => e == "social.coin_duplicator.requested").Count);
+		Assert.Single(SwrveComponent.Instance.SDK.Sent, e => e == "social.coin_duplicator.requested");	// the invite is no such request
 	}
 }
 
@@ -119,7 +119,7 @@ public class AnalyticsTests : World
 		swrve.SendGameplayEvents();
 		Assert.Contains("gameplay.Capacity_upgraded", sent);
 		Assert.Contains("gameplay.Glove_used", sent);
-		Assert.Contains("gameplay.AnyPurchase", sent);
+		Assert.Contains("AnyPurchase", sent);	// as it is, without the gameplay prefix
 		Assert.Contains("OpenMysteryBox", sent);
 	}
 
@@ -132,7 +132,11 @@ public class AnalyticsTests : World
 			.Replace("\"complex_coinbag\": \"100,2000_80\"", "\"complex_coinbag\": \"50,60_5\"")
 			.Replace("com.elrera.scrapsquad.sack_of_coins_a", "com.elrera.scrapsquad.sack_of_coins_b");
 		ServiceData("SWRVE_RESOURCES_FILE", file);
-		Play.ToMenu();
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");	// a phone that writes 0,5
+		try { Play.ToMenu(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(0.05f, SwrveResource.SAFE_PERCENTAGE);
 		Assert.True(SwrveResource.finishedGatheringResources);
 		Assert.Equal(3000, SwrveResource.INGAME_CURRENCY_5XMULTIPLIER);
 		Assert.Equal(1500, SwrveResource.INGAME_CURRENCY_HEADSTART);

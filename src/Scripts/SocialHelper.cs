@@ -6,7 +6,7 @@ using Facebook.MiniJSON;
 // just to hide a long name
 using Object = System.Object;
 
-public class Request : MonoBehaviour {
+public class Request {
 
 	public string id;
 	public string sender_id;
@@ -389,7 +389,7 @@ public class SocialHelper : MonoBehaviour
 										} 
 										else 
 										{
-												_friendImages.Add(userId, pictureResult.Texture);
+												_friendImages[userId] = pictureResult.Texture;
 										}
 								});
 						}
@@ -407,6 +407,7 @@ public class SocialHelper : MonoBehaviour
 				{
 						_friends = new List<Friend>();
 				}
+				_friends.Clear();
 
 				foreach(object obj in friendsRaw)
 				{
@@ -634,7 +635,7 @@ public class SocialHelper : MonoBehaviour
 						fbInviteMessage,
 						to, filters, null, null,
 						fbInvite, fbInviteTitle,
-						appRequestCallback
+						null
 				);
 		}
 
@@ -644,7 +645,7 @@ public class SocialHelper : MonoBehaviour
 				FbDebug.Log ("appRequestCallback");
 
 				if (result != null) {
-						var responseObject = Json.Deserialize (result.Text) as Dictionary<string, object>;
+						var responseObject = (Json.Deserialize (result.Text) as Dictionary<string, object>) ?? new Dictionary<string, object>();
 						object obj = 0;
 						if (responseObject.TryGetValue ("cancelled", out obj)) {
 								FbDebug.Log ("Request cancelled");
@@ -661,7 +662,7 @@ public class SocialHelper : MonoBehaviour
 				FbDebug.Log ("sendDuplicatorCallback");
 
 				if (result != null) {
-						var responseObject = Json.Deserialize (result.Text) as Dictionary<string, object>;
+						var responseObject = (Json.Deserialize (result.Text) as Dictionary<string, object>) ?? new Dictionary<string, object>();
 						object obj = 0;
 						if (responseObject.TryGetValue ("cancelled", out obj)) {
 								FbDebug.Log ("Request cancelled");

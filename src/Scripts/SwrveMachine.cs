@@ -108,7 +108,7 @@ public class SwrveMachine:MonoBehaviour
             //Add X upgraded
             gameplayEvents.Add("gameplay." + incomingEventName.Substring(incomingEventName.IndexOf("Upgrade") + 7) + "_upgraded");
         }
-        else if (incomingEventName.Contains("Purchase") || incomingEventName.Contains("Equip"))
+        else if ((incomingEventName.Contains("Purchase") && incomingEventName != "AnyPurchase") || incomingEventName.Contains("Equip"))
         {
             //Add X
             gameplayEvents.Add("gameplay." + incomingEventName);

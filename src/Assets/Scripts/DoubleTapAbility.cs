@@ -46,12 +46,12 @@ public class ActivateDoubleTapAbility : MonoBehaviour {
 							//it is a valid use of this ability so remove it as an option
 							if(movingObjects > 0)
 								return;
-							StatTracking.AddStat("UseGlove");
 							lastTapTime = 0;
-							CloudAccess.SetInt(itemRef, temp - 1);
 							
 							RaycastHit hit;
 							if (Physics.Raycast(inputRay, out hit, 100, 1 << this.gameObject.layer)) {
+								StatTracking.AddStat("UseGlove");
+								CloudAccess.SetInt(itemRef, temp - 1);
 				
 								if (PlayerPrefs.GetInt("Tutorial2", 0) == 0) {
 									PlayerPrefs.SetInt("Tutorial2", 3);

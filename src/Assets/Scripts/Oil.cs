@@ -254,6 +254,10 @@ public class Oil : Touchable {
 		screenPos.z = Camera.main.nearClipPlane + offsetAmount;
 		transform.position = Camera.main.ViewportToWorldPoint(screenPos);
 		
+		if (materialClone != null) {
+			Destroy(materialClone);
+			Destroy(textureClone);
+		}
 		materialClone = Instantiate(renderer.material) as Material;
 		textureClone = Instantiate(originalTexture) as Texture2D;
 		materialClone.mainTexture = textureClone;

@@ -137,7 +137,7 @@ public class SafeUI : MonoBehaviour
         {
             prize -= ((int)entry.Value);
 
-            if (prize <= 0)
+            if (prize < 0)
             {
                 Debug.Log("Prize won: " + entry.Key.ToString());
 

@@ -82,7 +82,7 @@ public sealed class SwrveResource {
                         break;
                     case "coins_given":
                         if (userResources[itemKey].TryGetValue("float_rate", out value)){
-                            COIN_CONVERSION_PERCENTAGE = float.Parse(value);
+                            COIN_CONVERSION_PERCENTAGE = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         break;
                     case "coin_duplicator":
@@ -157,7 +157,7 @@ public sealed class SwrveResource {
 						break;
 					case "difficulty_lull":
                         if (userResources[itemKey].TryGetValue("float_time", out value)){
-							LULL_TIME_DIFFICULTY = float.Parse(value);
+							LULL_TIME_DIFFICULTY = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         }
 						break;
                     case "mystery_box_content_type":
@@ -185,7 +185,7 @@ public sealed class SwrveResource {
 						break;
 					case "mystery_box_percentage":
                         if (userResources[itemKey].TryGetValue("float_percentage", out value)){
-							MYSTERY_BOX_PERCENTAGE = float.Parse(value);
+							MYSTERY_BOX_PERCENTAGE = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         }
 						break;
 					case "pattern_collection":
@@ -233,7 +233,7 @@ public sealed class SwrveResource {
 						break;
 					case "safe_percentage":
                         if (userResources[itemKey].TryGetValue("float_percentage", out value)){
-							SAFE_PERCENTAGE = float.Parse(value);
+							SAFE_PERCENTAGE = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         }
 						break;
 					case "social_coin_cuplicator_rental_time":
@@ -243,7 +243,7 @@ public sealed class SwrveResource {
 						break;
 					case "trash_pattern_lull_lengths":
                         if (userResources[itemKey].TryGetValue("float_time", out value)){
-							LULL_TIME_PATTERN = float.Parse(value);
+							LULL_TIME_PATTERN = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         }
 						break;
                 }

@@ -71,7 +71,7 @@ public class BoostSelector : MonoBehaviour {
 		
 		if(timeToBecomeVisible > 0f) {
 			timeToBecomeVisible -= Time.deltaTime;
-			if(timeToBecomeVisible <= 0)
+			if(timeToBecomeVisible <= 0 && secondsVisible > 0f)
 			{
 				plusFiveMultiplierButton.transform.gameObject.SetActive(true);
 				headStartButton.transform.gameObject.SetActive(true);

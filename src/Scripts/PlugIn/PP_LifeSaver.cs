@@ -81,4 +81,12 @@ public class PP_LifeSaver : MonoBehaviour
     {
         MasterAudio.StopAllOfSound("Life Saver Heart Beat mhm");
     }
+
+    void OnDestroy()
+    {
+        if (idleParticles != null)
+        {
+            ParticlePlayer.instance.StopPlaying(idleParticles);
+        }
+    }
 }

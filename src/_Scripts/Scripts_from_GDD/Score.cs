@@ -98,10 +98,10 @@ public class Score : MonoBehaviour {
 				totalMultiplier *= 2;
 			}
 			
-			StatTracking.SetStat("UseMultiplier", Mathf.FloorToInt(totalMultiplier));
+			StatTracking.SetStat("UseMultiplier", (int)System.Math.Floor((decimal)totalMultiplier));
 
 			//add truncated number to the score
-			float truncatedMultiplier = (float)(System.Math.Truncate(totalMultiplier * 10d) / 10d);
+			float truncatedMultiplier = (float)(System.Math.Truncate((decimal)totalMultiplier * 10m) / 10m);
 			pointsWithMultiplier = (int)(points * truncatedMultiplier);
 		} else {
 			pointsWithMultiplier = points;
@@ -190,7 +190,7 @@ public class Score : MonoBehaviour {
 		}
 		
 		//only display numbers with 1 decimal place
-		float truncatedMultiplier = (float)(System.Math.Truncate(totalMultiplier * 10d) / 10d);	
+		float truncatedMultiplier = (float)(System.Math.Truncate((decimal)totalMultiplier * 10m) / 10m);	
 		nguiMultiplierLabel.text = "x" + truncatedMultiplier.ToString();
 		
 		//figure out how far we are though the current multiplier progress amount	

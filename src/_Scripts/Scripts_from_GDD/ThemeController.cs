@@ -38,7 +38,9 @@ public class ThemeController : MonoBehaviour {
 				break;
 			} else if(themes[i].name == preferredTheme) {
 				currentTheme = themes[i];
-				break;
+				//an override further on still wins
+				if(string.IsNullOrEmpty(themeOverride))
+					break;
 			}
 		}
 		

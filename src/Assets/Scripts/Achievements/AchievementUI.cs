@@ -70,6 +70,7 @@ public class AchievementUI : MonoBehaviour
 
 	void OnDestroy()
 	{
+		GPGManager.authenticationSucceededEvent -= OnGooglePlaySignedIn;
 	}
 	
 	public void RefreshAchievementData()

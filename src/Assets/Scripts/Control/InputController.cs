@@ -79,7 +79,7 @@ public class InputController : MonoBehaviour {
     }
 	
 	private void UpdateFromPhaseAndPosition(int touchID, TouchPhase tp, Vector3 pos){
-		if(touchID+1 > fActions.Count){
+		while(touchID+1 > fActions.Count){
 			fActions.Add(new FingerAction());
 		}
 		Ray ray = Camera.main.ScreenPointToRay(pos);
@@ -106,6 +106,7 @@ public class InputController : MonoBehaviour {
 			break;
 			case TouchPhase.Moved:
 			case TouchPhase.Stationary:
+				fActions[touchID].time+=Time.deltaTime;
 				if(fActions[touchID].touching && fActions[touchID].checkForControl){
 					for(int i = 0; i < touchableLayers.Length; i++){
 						if(Physics.Raycast(ray, out hit, Camera.main.farClipPlane, 1 << LayerMask.NameToLayer(touchableLayers[i].layer))){
@@ -117,7 +118,6 @@ public class InputController : MonoBehaviour {
 								touchable[touchID] = tmpTouchable;
 								touchable[touchID].UpdateFromInput(new Touchable.UpdateInfo(TouchPhase.Began, ray, fActions[touchID].time, touchID));
 								
-								fActions[touchID].time+=Time.deltaTime;
 								fActions[touchID].checkForControl = touchableLayers[i].checkForControl;
 							}
 							break;

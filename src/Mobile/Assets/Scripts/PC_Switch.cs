@@ -36,6 +36,12 @@ public class PC_Switch : MonoBehaviour {
 
     public void UpdateCharge(Touchable.UpdateInfo input)
     {
+        if(input.tp == TouchPhase.Began)
+        {
+            // a new gesture is judged from its own press point
+            pressPoint = Vector3.zero;
+            distanceSwiped = 0;
+        }
         if(pressPoint == Vector3.zero)
         {
             pressPoint = input.ray.origin;

@@ -50,6 +50,7 @@ public class PC_Tap : MonoBehaviour {
         {
             case TouchPhase.Began:
                 buttonDown = true;
+                pressPoint = Vector3.zero;
 
 			MasterAudio.PlaySoundAndForget("Levitator_Button_Press");
 

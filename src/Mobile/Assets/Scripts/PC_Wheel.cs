@@ -45,7 +45,7 @@ public class PC_Wheel : MonoBehaviour {
 
         Vector3 putDirection = screenPosition - activityPosition;
         
-        if (lastDirection == Vector3.zero || putDirection == Vector3.zero)
+        if (lastDirection == Vector3.zero || putDirection == Vector3.zero || input.tp == TouchPhase.Began)
         {
             lastDirection = putDirection;
             return;

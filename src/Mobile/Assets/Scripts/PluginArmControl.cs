@@ -15,6 +15,7 @@ public class PluginArmControl : MonoBehaviour {
         string pPrefs = plugins.name + "Plugin";
         if(PlayerPrefs.GetString(pPrefs, "Empty") == "Empty")
         {
+            enabled = false;
             Destroy(gameObject);
             return;
         }

@@ -196,6 +196,7 @@ public class CloudAccess : MonoBehaviour
 			{
 				kvp.changed = false;
 			}
+			instance.bHasDirtyLocalData = false;
 		}
 	}
 	
@@ -244,7 +245,7 @@ public class CloudAccess : MonoBehaviour
 	public static string StringKeyInfoDictionaryToJsonStringFull(Dictionary<string, KeyInfo> dictToConvert) // Dict<string,cloudaccess.keyinfo> <-> string
 	{
 		List <Dictionary <string,object>> jsonList = new List <Dictionary <string,object>>();
-		foreach(KeyValuePair<string, KeyInfo> infoPair in instance.PrefKeyTypeList)
+		foreach(KeyValuePair<string, KeyInfo> infoPair in dictToConvert)
 		{
 			
 			Dictionary<string, object> infoContainer = new Dictionary<string, object>();
@@ -316,7 +317,7 @@ public class CloudAccess : MonoBehaviour
 	{
 		// Convert the key type dict into a dict<string, string> containing only the key and the type
 		Dictionary<string, string> minPrefKeyTypeDict = new Dictionary<string, string>(); 
-		foreach(KeyValuePair<string, KeyInfo> infoPair in instance.PrefKeyTypeList)
+		foreach(KeyValuePair<string, KeyInfo> infoPair in dictToConvert)
 		{
 			minPrefKeyTypeDict.Add(infoPair.Key, infoPair.Value.type);
 		}

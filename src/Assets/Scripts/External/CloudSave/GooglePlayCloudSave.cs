@@ -81,7 +81,7 @@ public class GooglePlayCloudSave : CloudSaveBase
 		
 		if (!PlayGameServices.isSignedIn())
 		{
-			GPGManager.authenticationSucceededEvent += ((string s) => { Debug.Log("GooglePlayCloudSave::Awake data load call after deferred login"); PlayGameServices.loadCloudDataForKey(DataSlot, true); } );
+			GPGManager.authenticationSucceededEvent += OnDeferredSignIn;
 			
 			// try to login silent then wait for authenticationSucceededEvent
 			PlayGameServices.attemptSilentAuthentication();
@@ -91,6 +91,13 @@ public class GooglePlayCloudSave : CloudSaveBase
 			Debug.Log("GooglePlayCloudSave::Awake - logged in load");
 			PlayGameServices.loadCloudDataForKey(DataSlot, true);
 		}
+	}
+	
+	void OnDeferredSignIn(string s)
+	{
+		Debug.Log("GooglePlayCloudSave::Awake data load call after deferred login");
+		GPGManager.authenticationSucceededEvent -= OnDeferredSignIn;
+		PlayGameServices.loadCloudDataForKey(DataSlot, true);
 	}
 	
 	void Update()
@@ -111,6 +118,7 @@ public class GooglePlayCloudSave : CloudSaveBase
 	{
 		GPGManager.loadCloudDataForKeySucceededEvent -= OnCloudDataLoaded;
 		GPGManager.loadCloudDataForKeyFailedEvent -= OnCloudDataLoadFailed;
+		GPGManager.authenticationSucceededEvent -= OnDeferredSignIn;
 	}
 	
 	public override bool IsConnected()
