@@ -126,15 +126,15 @@ public class Lives : MonoBehaviour
 		PlayerPrefs.SetInt("LastScoreEarned",scoreEarned);
 		PlayerPrefs.SetInt("LastPlayTime", playTime);
 		PlayerPrefs.SetFloat("LastConveyorBeltSpeed", cb.GetUnslowedSpeed());
-		int t = PlayerPrefs.GetInt("HighScore");
+		int highScore = PlayerPrefs.GetInt("HighScore");
 		StatTracking.AddStat("Score",scoreEarned);
-		if (scoreEarned > t)
+		if (scoreEarned > highScore)
 		{
 			CloudAccess.SetInt("HighScore", scoreEarned);
-			SocialHelper x = GameObject.Find("Plugin Helper").GetComponent<SocialHelper>();
-			if (x != null)
+			SocialHelper socialHelper = GameObject.Find("Plugin Helper").GetComponent<SocialHelper>();
+			if (socialHelper != null)
 			{
-				x.SetPlayerScore(scoreEarned);
+				socialHelper.SetPlayerScore(scoreEarned);
 			}
 		}
 		SwrveMachine swrveMachine = GameObject.Find("Plugin Helper").GetComponent<SwrveMachine>();
@@ -161,19 +161,19 @@ public class Lives : MonoBehaviour
 		Generator gen = FindObjectOfType<Generator>();
 		if (gen != null && gen.transform.childCount > 0)
 		{
-			Transform[] tempIntsHolder = new Transform[gen.transform.childCount];
+			Transform[] children = new Transform[gen.transform.childCount];
 			int i = 0;
 
 			foreach (Transform t in gen.transform)
 			{
-				tempIntsHolder [i] = t;
+				children [i] = t;
 				i++;
 			}
 
 			for (int j = 0; j < i; j++)
 			{
-				Destroy(tempIntsHolder[j].gameObject);
-				ParticlePlayer.instance.EmitParticles("CFXM_Plugin_Alch_item", tempIntsHolder[j].transform.position);
+				Destroy(children[j].gameObject);
+				ParticlePlayer.instance.EmitParticles("CFXM_Plugin_Alch_item", children[j].transform.position);
 			}
 		}
 		UIController hudController = GameObject.Find("HUD Panel").GetComponent<UIController>();

@@ -14,12 +14,12 @@ public class MB_Coins : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		int coinRunReadings = PlayerPrefs.GetInt("CoinRunUpgrade",0);
-		if (coinRunReadings >= timeUpgradeLevels.Length)
+		int upgrade = PlayerPrefs.GetInt("CoinRunUpgrade",0);
+		if (upgrade >= timeUpgradeLevels.Length)
 		{
-			coinRunReadings = timeUpgradeLevels.Length - 1;
+			upgrade = timeUpgradeLevels.Length - 1;
 		}
-		coinTime = timeUpgradeLevels[coinRunReadings];
+		coinTime = timeUpgradeLevels[upgrade];
 	}
 	
 	// Update is called once per frame

@@ -23,10 +23,10 @@ public class MenuCameraMove : MonoBehaviour {
 
 	public static void LevelLoaded (int level)
 	{
-		MenuCameraMove [] game = FindObjectsOfType<MenuCameraMove>();
-		foreach (MenuCameraMove t in game)
+		MenuCameraMove [] cameraMoves = FindObjectsOfType<MenuCameraMove>();
+		foreach (MenuCameraMove cameraMove in cameraMoves)
 		{
-			t.LevelWasLoadedAdditive(level);
+			cameraMove.LevelWasLoadedAdditive(level);
 		}
 	}
 

@@ -24,9 +24,9 @@ public class DailyChallengePopup : MonoBehaviour {
 				langVar = langVar.Replace("{X}", "" + reward.rewardAmount);
 				rewardLabel.text = langVar;
 				rewardIcon.spriteName = "CoinBag";
-				UIController uIController = GameObject.Find("HUD Panel").GetComponent<UIController>();
-				if(uIController != null) {
-					uIController.UpdateCoinLabel();
+				UIController uiController = GameObject.Find("HUD Panel").GetComponent<UIController>();
+				if(uiController != null) {
+					uiController.UpdateCoinLabel();
 				}
 				
 				Score.numCoinsEarned += reward.rewardAmount;
