@@ -94,7 +94,7 @@ public class ActivateDoubleTapAbility : MonoBehaviour {
 	
 	public void ObjectFinishedMoving(ConveyorObject co){
 		if(co.tag != "Coin" && co.tag != "DailyChallenge" && co.tag != "Safe")
-			pointsForObjects +=  (int)((float)co.pointValue * (float)co.pointMultiplier * (float)score.multiplier);
+			pointsForObjects +=  (int)((float)co.pointValue * (float)co.pointMultiplier * score.multiplier);
 		movingObjects --;
 		co.Kill();
 		if(movingObjects == 0){

@@ -140,15 +140,14 @@ public class Generator : MonoBehaviour {
 		
 		for(int i = 0; i < pattern.usableCOs.Length; i++)
 		{
-			ObjectPattern.ObjectInfo point = (ObjectPattern.ObjectInfo) pattern.usableCOs[i];
+			ObjectPattern.ObjectInfo point = pattern.usableCOs[i];
 			Vector3 point3D = new Vector3(flipX? point.patternPos.x * -1 : point.patternPos.x, 0, flipY? point.patternPos.y * -1: point.patternPos.y);
 			point3D = point3D * .5f;
 			point3D.x = point3D.x * spawnArea.x * spawnWidth;
 			point3D.y = point3D.y * spawnArea.y;
 			point3D.z = point3D.z * spawnArea.z;
 			
-			Quaternion rot = Quaternion.identity;
-			rot = belt.transform.rotation;
+			Quaternion rot = belt.transform.rotation;
 			rot = rot * Quaternion.AngleAxis(Random.Range(0f, 360f), Vector3.up);
 				     	
 			if(point3D.z >= pattern.posInGen && point3D.z < pattern.posInGen + posIncrease)

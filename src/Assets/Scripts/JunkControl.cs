@@ -263,8 +263,7 @@ public class JunkControl : MonoBehaviour
 		StatTracking.AddStat(transform.parent.tag + "Empty");
 		StatTracking.AddStat("AnyEmpty");
 		bs.DisableSuction();
-		Vector3 tempPos = transform.position;
-		if (tempPos.y > 1)
+		if (transform.position.y > 1)
 		{
 			RebotAnim.SetBool("JumpOff", true);
 		}

@@ -84,7 +84,6 @@ public class InputController : MonoBehaviour {
 		}
 		Ray ray = Camera.main.ScreenPointToRay(pos);
 		RaycastHit hit;
-		hit = new RaycastHit();
 		
 		switch(tp){
 			case TouchPhase.Began:
