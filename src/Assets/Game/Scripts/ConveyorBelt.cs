@@ -22,7 +22,7 @@ public class ConveyorBelt : MonoBehaviour
     //Debugging Variables
     UnityEngine.GUIText gameDebugText;
 
-    //Exurgence mode (head start and time slow) variables
+    //Altered speed (head start and time slow) variables
     bool speedAltered;
     float speedAlteredTimer;
     float speedAlteredToTime;
