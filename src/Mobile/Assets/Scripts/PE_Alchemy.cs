@@ -37,7 +37,7 @@ public class PE_Alchemy : MonoBehaviour {
         // Change these objects to the object corresponding to the generator state in percent corresponding terms
         if(generator.transform.childCount > 0)
         {
-            int newObject = generator.GetRandomType();
+            int newType = generator.GetRandomType();
             Transform[] conveyorParts = new Transform[generator.transform.childCount];
             
             int index = 0;
@@ -58,7 +58,7 @@ public class PE_Alchemy : MonoBehaviour {
                     float distance = Vector3.Distance(conveyorParts[i].position, transform.position);
                     if(distance < currentRange)
                     {
-                        generator.ReplaceObject(conveyorParts[i], newObject);
+                        generator.ReplaceObject(conveyorParts[i], newType);
                         ParticlePlayer.instance.EmitParticles("CFXM_Plugin_Alch_item", conveyorParts[i].transform.position);
                     }
                 }
@@ -67,7 +67,7 @@ public class PE_Alchemy : MonoBehaviour {
                     float distance = Vector3.Distance(conveyorParts[i].position, transform.position);
                     if(distance < currentRange)
                     {
-                        generator.ReplaceObjectStacked(conveyorParts[i], newObject);
+                        generator.ReplaceObjectStacked(conveyorParts[i], newType);
                         ParticlePlayer.instance.EmitParticles("CFXM_Plugin_Alch_item", conveyorParts[i].transform.position);
                     }
                 }

@@ -32,8 +32,8 @@ public class PluginArmControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        int animName = anim.GetCurrentAnimatorStateInfo(0).nameHash;
-        if(animName == Animator.StringToHash("Base Layer.Retract"))
+        int animHash = anim.GetCurrentAnimatorStateInfo(0).nameHash;
+        if(animHash == Animator.StringToHash("Base Layer.Retract"))
         {
             plugins.parent = pluginsParent;
             plugins.position = pluggedPosition;
@@ -43,7 +43,7 @@ public class PluginArmControl : MonoBehaviour {
         {
             anim.SetBool("Retrieve", true);
         }
-        if(animName == Animator.StringToHash("Base Layer.Remove"))
+        if(animHash == Animator.StringToHash("Base Layer.Remove"))
         {
             // we removed, so we want to move plugin to connection
 
