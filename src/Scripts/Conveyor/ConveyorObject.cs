@@ -150,13 +150,13 @@ public class ConveyorObject : MonoBehaviour
             if (bin.IsSucking() || beingSucked)
             {
                 Vector3 delta = bin.transform.position - transform.position;
-                if (delta.magnitude < (1f + BinSuction.suctionRange))
+                if (delta.magnitude < (BinSuction.scoreRange + BinSuction.suctionRange))
                 {
                     beingSucked = true;
                     transform.Translate(delta.normalized * 7.0f * Time.deltaTime, Space.World);
                 }
 
-                if (delta.magnitude < 1f && !suctionScored)
+                if (delta.magnitude < BinSuction.scoreRange && !suctionScored)
                 {
                     suctionScored = true;
 

@@ -11,7 +11,7 @@ public class MissionUIController : MonoBehaviour {
 	void Start () {
 		mc = GameObject.Find("MissionCollection").GetComponent<MissionCollection>();
 		int numMissions = mc.missionList.Length;
-		numPages = (int)Mathf.CeilToInt((numMissions - 8f) / 12f) + 1;
+		numPages = Mathf.CeilToInt((numMissions - 8f) / 12f) + 1;
 		setPage(1);
 	}
 

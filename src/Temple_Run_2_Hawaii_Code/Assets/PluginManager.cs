@@ -146,16 +146,16 @@ public class PluginManager : MonoBehaviour {
 	{
 		if(pluginToSwap != null)
 		{
-			int atCor;
+			int slot;
 			if(LeftOrRight == "left")
 			{
-				atCor = 0;
+				slot = 0;
 			}else
 			{
-				atCor = 1;
+				slot = 1;
 			}
 		
-			UnequipPlugin(equippedPlugins[atCor]);
+			UnequipPlugin(equippedPlugins[slot]);
 			EquipPlugin(pluginToSwap);
 			closePluginPopUp();
 		}	
@@ -171,13 +171,13 @@ public class PluginManager : MonoBehaviour {
 	public void UpdateUnlocks()
 	{
 
-		int numInactives = 0;
+		int numUnlocked = 0;
 		for(int i = 0; i < pluginPrefixes.Length; i++)
 		{
-			numInactives += PlayerPrefs.GetInt(pluginPrefixes[i] + "IsUnlocked", 0);
+			numUnlocked += PlayerPrefs.GetInt(pluginPrefixes[i] + "IsUnlocked", 0);
 		}
 
-		int numToShow = numInactives/2;
+		int numToShow = numUnlocked/2;
 		for( int i = 0; i < numToShow; i++)
 		{
 			if( i < greyOuts.Length)
@@ -191,7 +191,7 @@ public class PluginManager : MonoBehaviour {
 		int currSection = 1;
 		foreach( SectionDivider currDivider in sectionDividers)
 		{
-			if( numInactives >=targetCoinPurchases)
+			if( numUnlocked >=targetCoinPurchases)
 			{
 				string newSectionDividerName = Language.Get("SECTION_X");
 				newSectionDividerName = newSectionDividerName.Replace("{X}", currSection.ToString());
@@ -199,12 +199,12 @@ public class PluginManager : MonoBehaviour {
 			}else
 			{
 				string newSectionDividerName = Language.Get("BUY_X_MORE_PLUGINS_TO_UNLOCK");
-				if( (targetCoinPurchases - numInactives) == 1)
+				if( (targetCoinPurchases - numUnlocked) == 1)
 				{
 					newSectionDividerName = Language.Get("BUY_1_MORE_PLUGIN_TO_UNLOCK");
 				}else
 				{
-					newSectionDividerName = newSectionDividerName.Replace("{X}", ""+(targetCoinPurchases - numInactives));
+					newSectionDividerName = newSectionDividerName.Replace("{X}", ""+(targetCoinPurchases - numUnlocked));
 				}
 				currDivider.sectionName.text = newSectionDividerName;
 			}
@@ -279,7 +279,7 @@ public class PluginManager : MonoBehaviour {
 		int pluginRowCounter = 0;
 		int fadeCounter =0; //Used for setting up the mask thats turned off/on as rewards are unlocked.
 		allInstantiatedRows = new PluginRow[pluginCollection.plugins.Length];
-		int yo =82;
+		int lockDepth =82;
 		for (int i = 0; i < pluginCollection.plugins.Length; i++)
 		{
 			Plugin currPlugin = pluginCollection.plugins[i];
@@ -336,8 +336,8 @@ public class PluginManager : MonoBehaviour {
 				lockOverlay.topAnchor.absolute = 26;
 				lockOverlay.bottomAnchor.target = allInstantiatedRows[i].transform;
 				lockOverlay.bottomAnchor.absolute = -173;
-				lockOverlay.depth = yo;
-				yo++;
+				lockOverlay.depth = lockDepth;
+				lockDepth++;
 			}
 			pluginRowCounter++;
 		}
