@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1: the conveyor belt.
+// The conveyor belt.
 public class ConveyorBeltTests : World
 {
 	[Fact]

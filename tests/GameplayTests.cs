@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J2: junk generation.
+// Junk generation.
 public class GenerationTests : World
 {
 	[Fact]
@@ -69,7 +69,7 @@ public class GenerationTests : World
 	}
 }
 
-// J3: sorting and combos.
+// Sorting and combos.
 public class SortingTests : World
 {
 	[Fact]
@@ -147,7 +147,7 @@ public class SortingTests : World
 	}
 }
 
-// J4: rebots.
+// Rebots.
 public class RebotTests : World
 {
 	[Fact]
@@ -220,7 +220,7 @@ public class RebotTests : World
 	}
 }
 
-// J5: lives and the end of a round.
+// Lives and the end of a round.
 public class LivesTests : World
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J20: missions and stats.
+// Missions and stats.
 public class MissionTests : World
 {
 	[Fact]
@@ -104,7 +104,7 @@ public class MissionTests : World
 	}
 }
 
-// J21: the daily challenge.
+// The daily challenge.
 public class DailyChallengeTests : World
 {
 	static string Day(int daysAgo) { return DateTime.Now.AddDays(-daysAgo).ToBinary().ToString(); }
@@ -154,7 +154,7 @@ public class DailyChallengeTests : World
 	}
 }
 
-// J22: achievements.
+// Achievements.
 public class AchievementTests : World
 {
 	const string GooglePlay = "{ \"player\": { \"id\": \"g1\", \"name\": \"Ada\" }, \"achievements\": [ { \"id\": \"CgkRecycler\", \"steps\": 5 } ] }";

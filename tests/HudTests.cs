@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J13: the in-game HUD, pause and the gameplay tutorial.
+// The in-game HUD, pause and the gameplay tutorial.
 public class HudTests : World
 {
 	[Fact]

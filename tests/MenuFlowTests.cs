@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J26: menu navigation and settings.
+// Menu navigation and settings.
 public class NavigationTests : MenuWorld
 {
 	[Fact]
@@ -107,7 +107,7 @@ public class NavigationTests : MenuWorld
 	}
 }
 
-// J27: scene flow.
+// Scene flow.
 public class SceneFlowTests : World
 {
 	[Fact]
@@ -154,7 +154,7 @@ public class SceneFlowTests : World
 	}
 }
 
-// J28: ads.
+// Ads.
 public class AdsTests : World
 {
 	[Fact]

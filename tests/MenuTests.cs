@@ -19,7 +19,7 @@ public abstract class MenuWorld : World
 	}
 }
 
-// J14: the store.
+// The store.
 public class StoreTests : MenuWorld
 {
 	[Fact]
@@ -52,7 +52,7 @@ public class StoreTests : MenuWorld
 	}
 }
 
-// J15: the plugin shop.
+// The plugin shop.
 public class PluginShopTests : MenuWorld
 {
 	[Fact]
@@ -113,7 +113,7 @@ public class PluginShopTests : MenuWorld
 	}
 }
 
-// J16: upgrades.
+// Upgrades.
 public class UpgradeTests : MenuWorld
 {
 	[Fact]
@@ -163,7 +163,7 @@ public class UpgradeTests : MenuWorld
 	}
 }
 
-// J17: themes.
+// Themes.
 public class ThemeTests : MenuWorld
 {
 	[Fact]
@@ -186,7 +186,7 @@ public class ThemeTests : MenuWorld
 	}
 }
 
-// J18: safes.
+// Safes.
 public class SafeTests : MenuWorld
 {
 	[Fact]
@@ -214,7 +214,7 @@ public class SafeTests : MenuWorld
 	}
 }
 
-// J19: the score screen.
+// The score screen.
 public class ScoreScreenTests : MenuWorld
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J29: editing a generator pattern.
+// Editing a generator pattern.
 public class PatternEditingTests : World
 {
 	[Fact]

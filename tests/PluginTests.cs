@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J11 and J12: the plugins on either side of the belt.
+// The plugins on either side of the belt.
 public abstract class PluginWorld : World
 {
 	protected static ConveyorPlugin Equip(string left, string right = "Empty")

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J6: mystery boxes.
+// Mystery boxes.
 public class MysteryBoxTests : World
 {
 	[Fact]
@@ -77,7 +77,7 @@ public class MysteryBoxTests : World
 	}
 }
 
-// J7: ice and oil.
+// Ice and oil.
 public class IceAndOilTests : World
 {
 	[Fact]
@@ -121,7 +121,7 @@ public class IceAndOilTests : World
 	}
 }
 
-// J8: the power glove.
+// The power glove.
 public class PowerGloveTests : World
 {
 	static void Tap(Vector3 at)
@@ -166,7 +166,7 @@ public class PowerGloveTests : World
 	}
 }
 
-// J9: pickups.
+// Pickups.
 public class PickupTests : World
 {
 	[Fact]
@@ -208,7 +208,7 @@ public class PickupTests : World
 	}
 }
 
-// J10: boosts.
+// Boosts.
 public class BoostTests : World
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J23: Facebook and friends.
+// Facebook and friends.
 public class SocialTests : World
 {
 	const string Graph = @"{ ""player"": ""1001"",
@@ -88,7 +88,7 @@ public class SocialTests : World
 	}
 }
 
-// J24: analytics and remote config.
+// Analytics and remote config.
 public class AnalyticsTests : World
 {
 	[Fact]
@@ -156,7 +156,7 @@ public class AnalyticsTests : World
 	}
 }
 
-// J25: cloud save.
+// Cloud save.
 public class CloudSaveTests : World
 {
 	static void MenuOn(RuntimePlatform device)
